@@ -1,0 +1,9 @@
+namespace Assets.SimpleLocalization
+{
+    [System.Serializable]
+    public struct Sheet
+    {
+        public string Name;
+        public long Id;
+    }
+}

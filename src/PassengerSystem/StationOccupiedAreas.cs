@@ -1,0 +1,6 @@
+using UnityEngine;
+
+namespace Railways.PassengerSystem {
+  public class StationOccupiedAreas : MonoBehaviour {
+  }
+}

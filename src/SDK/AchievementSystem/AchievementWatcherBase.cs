@@ -1,0 +1,28 @@
+using UnityEngine;
+
+namespace Railways.SDK.AchievementSystem
+{
+    public class AchievementWatcherBase<T> : MonoBehaviour where T : MonoBehaviour
+    {
+        public static T ActiveInstance { get; private set; }
+
+        private void Awake()
+        {
+            MakeSureOnlyOnceInstanceIsActive();
+        }
+
+        private void MakeSureOnlyOnceInstanceIsActive()
+        {
+            if (ActiveInstance != null && ActiveInstance != ((object)this as T))
+            {
+                Destroy(gameObject);
+            }
+            else
+            {
+                ActiveInstance = (object)this as T;
+                transform.SetParent(null);
+                DontDestroyOnLoad(this);
+            }
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace Railways.Sound
+{
+    public class PlayOnEnable : PlaySoundBase
+    {
+        private void OnEnable()
+        {
+            Play();
+        }
+    }
+}

@@ -1,0 +1,27 @@
+using Railways.VehicleClasses;
+using UnityEngine;
+using Helper;
+
+namespace Railways.Sound
+{
+    public class PlayOnVehicleDetected : PlaySoundBase
+    {
+        [SerializeField] private VehicleDetection detection;
+
+        private void Start()
+        {
+            if (detection)
+            {
+                detection.OnVehicleDetected += VehicleDetected;
+            }
+        }
+
+        private void VehicleDetected(VehicleDetection v)
+        {
+            if (Singleton<LevelManager>.Instance.LevelActive)
+            {
+                Play();
+            }
+        }
+    }
+}

@@ -1,0 +1,24 @@
+using Helper;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Railways.UI
+{
+    class LevelTimerUI : MonoBehaviour
+    {
+        Image timer;
+        TimedModeLevelTimer levelTimer;
+
+        void Start()
+        {
+            timer = GetComponent<Image>();
+            levelTimer = Singleton<TimedModeLevelTimer>.Instance;
+            ShowError.ShowInstanceNotFoundError(levelTimer, this);
+        }
+
+        void Update()
+        {
+            timer.fillAmount = levelTimer.TimeRemaning / levelTimer.TimeAlloted;
+        }
+    }
+}

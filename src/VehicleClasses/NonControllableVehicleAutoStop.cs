@@ -1,0 +1,29 @@
+using UnityEngine;
+using Railways.PathClasses;
+
+namespace Railways.VehicleClasses
+{
+    public class NonControllableVehicleAutoStop : VehicleAutoStop
+    {
+        protected override void Start()
+        {
+            LoadComponents();
+
+            if (vehicle)
+            {
+                AddMovementEvents();
+                AddDeactivateEvents();
+
+                Active = false;
+            }
+        }
+
+        protected override void AddDeactivateEvents()
+        {
+            vehicle.OnVehicleDead += () => VehicleCrashed = true;
+
+            if (Helper.Singleton<LevelManager>.Instance)
+                Helper.Singleton<LevelManager>.Instance.OnLevelOver += (LevelResult r) => Active = true;
+        }
+    }
+}

@@ -1,0 +1,37 @@
+using Railways.PassengerSystem;
+using UnityEngine;
+
+namespace Railways.VehicleClasses
+{
+    public class VehicleStationSpawnStopper : MonoBehaviour
+    {
+        protected VehiclePassengerCarrier carrier;
+        protected GameColorType colorType;
+
+
+        protected virtual void Awake() 
+        {
+            carrier = GetComponent<VehiclePassengerCarrier>();
+            colorType = GetComponentInParent<GameColorType>();
+
+            AddEvent();
+        }
+
+        protected void AddEvent() 
+        {
+            if (carrier) 
+            {
+                carrier.OnCarrierFull += BlockStationSpawn;
+            }
+        }
+
+
+        protected void BlockStationSpawn() 
+        {
+            if (Helper.Singleton<StationSpawner>.Instance) 
+            {
+                Helper.Singleton<StationSpawner>.Instance.BlockStationSpawn(colorType);
+            }
+        }
+    }
+}
