@@ -1,6 +1,6 @@
 using UnityEngine;
 using Railways.VehicleClasses;
-using Railways.Effects.MoneyEffect;
+
 
 namespace Railways
 {

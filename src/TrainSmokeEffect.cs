@@ -1,7 +1,7 @@
 using UnityEngine;
 using Railways.VehicleClasses;
 using Railways.PathClasses;
-using Railways.Helper;
+using Helper;
 using Railways.VehicleClasses.TrainSystem;
 
 namespace Railways

@@ -1,4 +1,4 @@
-using Railways.Helper;
+using Helper;
 using Railways.SDK.RemoteConfig;
 using Railways.VehicleClasses;
 using System.Collections.Generic;

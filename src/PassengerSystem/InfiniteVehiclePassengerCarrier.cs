@@ -1,4 +1,4 @@
-using Railways.Animator;
+
 using Railways.GameplayModes;
 using Railways.VehicleClasses;
 using UnityEngine;

@@ -40,7 +40,7 @@ namespace Railways.PassengerSystem {
       var range = SpawnRange;
 
       var distance = StationLengthFromPassengers(passengerCount);
-      if(spawnDirection == Direction.RightToLeft) {
+      if(spawnDirection == Direction.Backward) {
         range.Maximum = AddDistanceWithTime(-distance, SpawnRange.Maximum);
       } else {
         range.Minimum = AddDistanceWithTime(distance, SpawnRange.Minimum);
@@ -56,7 +56,7 @@ namespace Railways.PassengerSystem {
       Range range;
 
       var distance = StationLengthFromPassengers(passengerCount);
-      if(spawnDirection == Direction.RightToLeft) {
+      if(spawnDirection == Direction.Backward) {
         range.Minimum = time;
         range.Maximum = AddDistanceWithTime(distance, time);
       } else {

@@ -37,7 +37,7 @@ namespace Railways.PassengerSystem {
       }
 
       var d = path.GetPathPoints().ConverteTimeToDistance(time);
-      var dir = direction == Direction.RightToLeft ? 1 : -1;
+      var dir = direction == Direction.Backward ? 1 : -1;
 
       for(int i = 0; i < LocalSpawnPositions.Length; i++) {
         LocalSpawnPositions[i] = station.transform.InverseTransformPoint(path.GetPointAtDistance(d));

@@ -72,7 +72,7 @@ namespace Railways.PathConnectorClasses
 
             if (end)
             {
-                Vector3 loop_orbit_point = (connector.TargetVehicle.MovementDirection == Path.Direction.Left) ? end.LeftPosition : end.RightPosition;
+                Vector3 loop_orbit_point = (connector.TargetVehicle.MovementDirection == Direction.Backward) ? end.LeftPosition : end.RightPosition;
 
                 PathDrawerData loop = new PathDrawerData(detail, connector.TargetVehicle.MovementDirection, null, loop_orbit_point);
 

@@ -93,7 +93,7 @@ namespace Railways.PathConnectorClasses
         {
             PathPoints points = connector.SnapedPath.GetPathPoints();
 
-            int inverseDirection = (connector.TargetVehicle.MovementDirection == Path.Direction.Left) ? 1 : -1;
+            int inverseDirection = (connector.TargetVehicle.MovementDirection == Direction.Backward) ? 1 : -1;
             Vector3 dir = points.GetDirectionAtPosition(connector.SnapedPathHitPoint, true) * inverseDirection;
             return connector.SnapedPathHitPoint + dir;
         }

@@ -152,7 +152,7 @@ namespace Railways.SaveSystem
 
         void LevelOver(LevelResult result)
         {
-            if (result == LevelResult.Success)
+            if (result == LevelResult.Win)
             {
                 int starCount = 0;
 

@@ -1,6 +1,6 @@
 using Railways.Effects.VehicleEffects;
-using Railways.Helper;
-using Railways.Helper.Extensions;
+using Helper;
+using Helper.Extensions;
 using Railways.VehicleClasses;
 using UnityEngine;
 

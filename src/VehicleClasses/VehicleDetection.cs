@@ -119,7 +119,7 @@ namespace Railways.VehicleClasses
 
         private void CheckIfToLoopDistance(ref float distance)
         {
-            bool activeLooping = loopedSearch && vehicle.CurrentPath.PathType == Path.Type.Normal;
+            bool activeLooping = loopedSearch && vehicle.CurrentPath.PathType == PathClasses.Path.Type.Normal;
             float finalDistance = vehicle.CurrentPath.GetPathPoints().TotalDistance - distance;
 
             if (activeLooping && finalDistance < 0)
@@ -130,7 +130,7 @@ namespace Railways.VehicleClasses
 
         private int GetMultiplier()
         {
-            if (vehicle.CurrentPath.PathType != Path.Type.Connector)
+            if (vehicle.CurrentPath.PathType != PathClasses.Path.Type.Connector)
             {
                 return vehicle.MovementDirection == Direction.Forward ? 1 : -1;
             }

@@ -82,8 +82,8 @@ namespace Railways.Effects.VehicleEffects
             PathPoints points = vehicle.CurrentPath.GetPathPoints();
 
             bool pathIsAscending =
-                vehicle.CurrentPath.PathType != Path.PathTypes.Forward ||
-                vehicle.MovementDirection == Vehicle.MoveDirection.Right;
+                vehicle.CurrentPath.PathType != Path.Type.Normal ||
+                vehicle.MovementDirection == Direction.Forward;
 
             if (pathIsAscending)
                 points.ToListFromIndex(this.points, vehicle.Follower.CurrentPathPointIndex);
@@ -96,8 +96,8 @@ namespace Railways.Effects.VehicleEffects
             Vector3 start = lastPath.GetPathPoints().GetPointAtDistanceFromEnd(0);
 
             bool pathIsAscending =
-                path.PathType != Path.PathTypes.Forward ||
-                vehicle.MovementDirection == Vehicle.MoveDirection.Right;
+                path.PathType != Path.Type.Normal ||
+                vehicle.MovementDirection == Direction.Forward;
 
             if (pathIsAscending)
                 path.GetPathPoints().ToListFromPosition(this.points, start, 3);

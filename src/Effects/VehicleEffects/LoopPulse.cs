@@ -53,7 +53,7 @@ namespace Railways.Effects.VehicleEffects
 
         void UpdateLoopPulseDependencies(Path path)
         {
-            bool ascending = (vehicle.MovementDirection == Vehicle.MoveDirection.Right);
+            bool ascending = (vehicle.MovementDirection == Direction.Forward);
             this.loopStartPosition = (ascending ? path.GetPathPoints().GetPointAtDistance(0) : path.GetPathPoints().GetPointAtDistanceFromEnd(0));
             this.loopEndPoint = (ascending ? path.GetComponent<PathEndPoints>().LeftPosition : path.GetComponent<PathEndPoints>().RightPosition);
 

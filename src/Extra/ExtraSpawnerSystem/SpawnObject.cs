@@ -5,7 +5,7 @@ using Helper;
 using DG.DeInspektor.Attributes;
 using Railways.PathClasses;
 using Railways.Extra.LayerChanger;
-using FullSerializer;
+
 
 namespace Railways.Extra.ExtraSpawnerSystem
 {
@@ -106,15 +106,15 @@ namespace Railways.Extra.ExtraSpawnerSystem
 
         private Vector3 GetStartingPoint()
         {
-            Vector3[] points = path.GetPathPoints();
-            return points.GetPointAtTime(direction == Direction.STANDARD_DIRECTION ? 0 : 1);
+            PathPoints points = path.GetPathPoints();
+            return points.GetPointAtTime(direction == Direction.Forward ? 0 : 1);
         }
 
         private Quaternion GetStartingRotation()
         {
-            int index = direction == Direction.STANDARD_DIRECTION ? 0 : 1;
+            int index = direction == Direction.Forward ? 0 : 1;
             Vector3 lookDirection = path.GetPathPoints().GetDirectionAtTime(index);
-            lookDirection *= this.direction == Direction.STANDARD_DIRECTION ? -1 : 1;
+            lookDirection *= this.direction == Direction.Forward ? -1 : 1;
             return RotationHelper.LookTowards2D(lookDirection);
         }
 

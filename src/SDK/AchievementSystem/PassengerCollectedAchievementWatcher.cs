@@ -61,11 +61,11 @@ namespace Railways.SDK.AchievementSystem
             }
             if (TotalPassengerCollected >= PassengerCount_2)
             {
-                AchievementsManager.CompletedAchievement(CloudIDs.AchievementIDs.CollectPassenger1);
+                AchievementsManager.CompletedAchievement(CloudIDs.AchievementIDs.CollectPassenger2);
             }
             if (TotalPassengerCollected >= PassengerCount_3)
             {
-                AchievementsManager.CompletedAchievement(CloudIDs.AchievementIDs.CollectPassenger1);
+                AchievementsManager.CompletedAchievement(CloudIDs.AchievementIDs.CollectPassenger3);
             }
         }
 

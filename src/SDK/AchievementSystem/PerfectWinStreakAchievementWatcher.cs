@@ -41,7 +41,7 @@ namespace Railways.SDK.AchievementSystem
 
         private void LevelOver(LevelResult result)
         {
-            if (GameModeManager.CurrentGameMode == GameMode.TimedMode)
+            if (GameModeManager.CurrentGameMode == GameMode.Timed)
             {
                 if (result == LevelResult.Win)
                 {

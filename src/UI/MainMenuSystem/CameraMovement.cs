@@ -2,7 +2,7 @@ using System;
 using DG.Tweening;
 using UnityEngine;
 using Helper;
-using Railways.SceneManagement;
+
 
 namespace Railways.UI.MainMenuSystem {
 	public class CameraMovement : Singleton<CameraMovement> {

@@ -1,6 +1,6 @@
 using System;
 using UnityEngine;
-using Railways.SceneManagement;
+
 
 namespace Railways.UI.MainMenuSystem {
 	public class CreditsScreen : MonoBehaviour {

@@ -3,7 +3,7 @@ using UnityEngine.SceneManagement;
 using Railways.SaveSystem;
 
 namespace Railways.UI.Popup {
-	using SceneManagement;
+
 	public class ShowMessagePopup : PopupScreenBase {
 		[SerializeField]
 		GameObject child;

@@ -1,4 +1,4 @@
-using Railways.Helper;
+using Helper;
 using Railways.PathClasses;
 using System;
 using UnityEngine;

@@ -1,0 +1,4 @@
+namespace Railways
+{
+    public enum Direction { Forward, Backward }
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+namespace Railways
+{
+    public static class GameDebug
+    {
+        public static void Log(string message)
+        {
+            Debug.Log(message);
+        }
+    }
+}

@@ -1,0 +1,36 @@
+using System;
+using Railways.SaveSystem;
+
+namespace Railways
+{
+    public static class GameModeManager
+    {
+        const string SaveCode = "gameMode";
+
+        static GameMode? currentGameMode;
+
+        public static Action OnGameModeChanged { get; set; }
+
+        public static GameMode CurrentGameMode
+        {
+            get
+            {
+                if (currentGameMode == null)
+                    currentGameMode = (GameMode)SaveManager.LoadLocal(SaveCode, (int)GameMode.Timed);
+                return currentGameMode.Value;
+            }
+        }
+
+        public static void ChangeGameMode(GameMode mode, bool saveSelection = false)
+        {
+            if (saveSelection)
+                SaveManager.SaveLocal(SaveCode, (int)mode);
+
+            if (CurrentGameMode == mode)
+                return;
+
+            currentGameMode = mode;
+            OnGameModeChanged?.Invoke();
+        }
+    }
+}

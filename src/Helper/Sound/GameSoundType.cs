@@ -1,0 +1,4 @@
+namespace Helper.Sound
+{
+    public enum GameSoundType { Sound, Music }
+}

@@ -1,0 +1,7 @@
+namespace Railways
+{
+    public interface ISpawnable
+    {
+        SpawnType Spawning { get; }
+    }
+}

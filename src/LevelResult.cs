@@ -1,0 +1,4 @@
+namespace Railways
+{
+    public enum LevelResult { Win, Crashed, TimeOut, Quit }
+}

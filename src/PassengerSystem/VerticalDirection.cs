@@ -1,0 +1,4 @@
+namespace Railways.PassengerSystem
+{
+    public enum VerticalDirection { Top, Bottom }
+}

@@ -1,0 +1,10 @@
+namespace Railways
+{
+    public static class QuickLevelTransition
+    {
+        public static void ReloadCurrentScene()
+        {
+            SceneLoader.RestartLevel();
+        }
+    }
+}

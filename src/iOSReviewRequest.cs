@@ -1,0 +1,10 @@
+namespace Railways
+{
+    public static class iOSReviewRequest
+    {
+        public static void Request()
+        {
+            UnityEngine.iOS.Device.RequestStoreReview();
+        }
+    }
+}

@@ -1,0 +1,22 @@
+// Stand-in for DeInspektor (not the real plug-in): the inspector attributes the scripts carry; they do nothing here.
+using System;
+using UnityEngine;
+
+namespace DG.DeInspektor.Attributes
+{
+    public enum DeButtonMode { Default, OnlyInPlayMode }
+
+    [AttributeUsage(AttributeTargets.Method)]
+    public class DeMethodButtonAttribute : Attribute
+    {
+        public DeButtonMode mode;
+
+        public DeMethodButtonAttribute(string buttonText = null, int order = 0, params object[] parameters) { }
+    }
+
+    public class DeImagePreviewAttribute : PropertyAttribute { }
+
+    public class DeLayerAttribute : PropertyAttribute { }
+
+    public class DeSortingLayerAttribute : PropertyAttribute { }
+}

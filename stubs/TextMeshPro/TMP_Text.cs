@@ -1,0 +1,19 @@
+// Stand-in for TextMesh Pro (not the real package): text components that hold their string (nothing is rendered).
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace TMPro
+{
+    public abstract class TMP_Text : MaskableGraphic
+    {
+        [SerializeField] protected string m_text;
+
+        public virtual string text
+        {
+            get => m_text;
+            set => m_text = value;
+        }
+    }
+
+    public class TextMeshProUGUI : TMP_Text { }
+}
