@@ -23,14 +23,12 @@ namespace Railways
 
         public static void ChangeGameMode(GameMode mode, bool saveSelection = false)
         {
+            bool changed = CurrentGameMode != mode;
+            currentGameMode = mode;
             if (saveSelection)
                 SaveManager.SaveLocal(SaveCode, (int)mode);
-
-            if (CurrentGameMode == mode)
-                return;
-
-            currentGameMode = mode;
-            OnGameModeChanged?.Invoke();
+            if (changed)
+                OnGameModeChanged?.Invoke();
         }
     }
 }

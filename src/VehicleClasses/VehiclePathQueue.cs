@@ -66,7 +66,7 @@ namespace Railways.VehicleClasses
 
         protected virtual void CheckIfToChangePath() 
         {
-            if (follower.CurrentPath.PathType == Path.Type.None) 
+            if (follower.CurrentPath.PathType != Path.Type.Connector) 
             {
                 ChangePath();
             }

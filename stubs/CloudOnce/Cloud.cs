@@ -6,7 +6,7 @@ using UnityEngine.Events;
 
 namespace CloudOnce
 {
-    public enum PersistenceType { Latest, Highest, Lowest }
+    public enum PersistenceType { Latest, Highest }
 
     public static class Cloud
     {

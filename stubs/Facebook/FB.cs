@@ -1,4 +1,4 @@
-// Stand-in for the Facebook SDK for Unity (not the real SDK): calls are recorded and logged, nothing is sent.
+// Stand-in for the Facebook SDK for Unity (not the real plug-in): calls are recorded and logged, nothing is sent.
 using System.Collections.Generic;
 using UnityEngine;
 

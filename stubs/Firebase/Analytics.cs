@@ -1,4 +1,4 @@
-// Stand-in for Firebase Analytics (not the real SDK): events and their parameters are recorded and logged.
+// Stand-in for Firebase Analytics (not the real plug-in): events and their parameters are recorded and logged.
 using System.Collections.Generic;
 using UnityEngine;
 

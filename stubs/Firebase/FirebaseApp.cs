@@ -1,4 +1,4 @@
-// Stand-in for the Firebase Unity SDK's app (not the real SDK): dependencies always available, nothing leaves the machine.
+// Stand-in for the Firebase Unity SDK's app (not the real plug-in): dependencies always available, nothing leaves the machine.
 using System.Threading.Tasks;
 using Firebase.Analytics;
 using Firebase.RemoteConfig;

@@ -1,4 +1,4 @@
-// Stand-in for Firebase Remote Config, legacy static API (not the real SDK): serves the parameters of remote_config.json shipped beside this assembly.
+// Stand-in for Firebase Remote Config, legacy static API (not the real plug-in): serves the parameters of remote_config.json shipped beside this assembly.
 using System;
 using System.Collections.Generic;
 using System.Globalization;

@@ -1,4 +1,4 @@
-// Stand-in for the Google Play licensing service (not the real service): it never grants a licence.
+// Stand-in for the Google Play licensing service (not the real plug-in): it never grants a licence.
 using System;
 
 namespace PlayLicensing
@@ -7,12 +7,6 @@ namespace PlayLicensing
 
     public static class LicenseChecker
     {
-        // Set to simulate an unreachable service (answers ServiceUnavailable instead of NotLicensed).
-        public static bool Offline;
-
-        public static void Check(Action<LicenseResponse> callback) =>
-            callback(Offline ? LicenseResponse.ServiceUnavailable : LicenseResponse.NotLicensed);
-
-        public static void ResetState() => Offline = false;
+        public static void Check(Action<LicenseResponse> callback) => callback(LicenseResponse.NotLicensed);
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for the Tenjin Unity SDK (not the real SDK): a persistent "Tenjin" object whose calls are recorded and logged.
+// Stand-in for the Tenjin Unity SDK (not the real plug-in): a persistent "Tenjin" object whose calls are recorded and logged.
 using UnityEngine;
 
 public static class Tenjin

@@ -1,4 +1,4 @@
-// Stand-in for TextMesh Pro (not the real package): text components that hold their string (nothing is rendered).
+// Stand-in for TextMesh Pro (not the real plug-in): text components that hold their string (nothing is rendered).
 using UnityEngine;
 using UnityEngine.UI;
 

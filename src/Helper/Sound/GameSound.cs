@@ -8,7 +8,6 @@ namespace Helper.Sound
         public GameSoundType Type { get; }
         public AudioSource AudioSource { get; }
         public float Volume { get; }
-        internal float TimeLeft { get; set; }
 
         public GameSound(int id, GameSoundType type, AudioSource audioSource, float volume)
         {
@@ -16,7 +15,6 @@ namespace Helper.Sound
             Type = type;
             AudioSource = audioSource;
             Volume = volume;
-            TimeLeft = audioSource.clip ? audioSource.clip.length : 0;
         }
     }
 }

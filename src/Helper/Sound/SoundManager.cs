@@ -64,13 +64,7 @@ namespace Helper.Sound
             if (index >= 0) Release(index);
         }
 
-        public GameSound GetGameSound(int id) => sounds.Find(s => s.Id == id);
-
-        public GameSound GetGameSound(int id, GameSoundType type)
-        {
-            var sound = GetGameSound(id);
-            return sound != null && sound.Type == type ? sound : null;
-        }
+        public GameSound GetGameSound(int id, GameSoundType type) => sounds.Find(s => s.Id == id && s.Type == type);
 
         public float GetVolume(GameSoundType type) => volumes[(int)type];
 
@@ -88,9 +82,8 @@ namespace Helper.Sound
         {
             for (int i = sounds.Count - 1; i >= 0; i--)
             {
-                var sound = sounds[i];
-                sound.TimeLeft -= Time.unscaledDeltaTime;
-                if (!sound.AudioSource.loop && (sound.TimeLeft <= 0 || !sound.AudioSource.isPlaying)) Release(i);
+                var source = sounds[i].AudioSource;
+                if (!source.loop && !(source.clip && source.isPlaying)) Release(i);
             }
         }
 
