@@ -52,6 +52,7 @@ namespace CloudOnce
         {
             IsSignedIn = false;
             GenericAchievementsWrapper.Unlocked.Clear();
+            GenericAchievementsWrapper.OverlaysShown = 0;
             LocalCloudStorage.Forget();
         }
     }

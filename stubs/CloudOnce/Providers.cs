@@ -23,7 +23,13 @@ namespace CloudOnce.Internal.Providers
             Debug.Log("[CloudOnce] Achievement unlocked: " + achievementId);
         }
 
-        public void ShowOverlay() => Debug.Log("[CloudOnce] Achievements overlay, unlocked: " + string.Join(", ", Unlocked));
+        public static int OverlaysShown { get; internal set; }
+
+        public void ShowOverlay()
+        {
+            OverlaysShown++;
+            Debug.Log("[CloudOnce] Achievements overlay, unlocked: " + string.Join(", ", Unlocked));
+        }
     }
 }
 

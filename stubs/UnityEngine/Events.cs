@@ -11,7 +11,7 @@ namespace UnityEngine.Events
     [Serializable]
     public class UnityEvent
     {
-        readonly List<UnityAction> calls = new List<UnityAction>();
+        List<UnityAction> calls = new List<UnityAction>(); // copied by Instantiate, like persistent listeners
 
         public void AddListener(UnityAction call) => calls.Add(call);
         public void RemoveListener(UnityAction call) => calls.Remove(call);
