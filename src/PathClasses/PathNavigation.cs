@@ -9,7 +9,9 @@ namespace Railways.PathClasses {
     float minSqrDistance = 0.0025f;
     bool reachedEnd;
     bool reachedStart;
+    int target;
 
+    // The last point reached (the one the follower is at); steering aims at `target`, the next one ahead.
     public int CurrentIndex { get; private set; }
     public Action OnReachedEnd { get; set; }
     public Action OnReachedStart { get; set; }
@@ -18,7 +20,7 @@ namespace Railways.PathClasses {
       this.transform = transform;
       var pathPoints = path.GetPathPoints();
       points = pathPoints.ToList();
-      CurrentIndex = pathPoints.ClosestIndex(transform.position);
+      CurrentIndex = target = pathPoints.ClosestIndex(transform.position);
     }
 
     // A point counts as reached within one physics step of travel at this speed.
@@ -36,18 +38,19 @@ namespace Railways.PathClasses {
       if(last < 1) {
         return Vector3.zero;
       }
-      CurrentIndex = Mathf.Clamp(CurrentIndex, 0, last);
+      target = Mathf.Clamp(target, 0, last);
       var position = transform.position;
-      while(Reached(CurrentIndex, step, position)) {
-        int next = CurrentIndex + step;
+      while(Reached(target, step, position)) {
+        CurrentIndex = target;
+        int next = target + step;
         if(next < 0 || next > last) {
-          var direction = (points[CurrentIndex] - points[CurrentIndex - step]).normalized;
+          var direction = (points[target] - points[target - step]).normalized;
           RaiseEndEvent(step);
           return direction;
         }
-        CurrentIndex = next;
+        target = next;
       }
-      return (points[CurrentIndex] - position).normalized;
+      return (points[target] - position).normalized;
     }
 
     // Reached when close, or when the point already lies behind along the direction of travel.
