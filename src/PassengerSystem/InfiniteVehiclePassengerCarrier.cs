@@ -35,6 +35,10 @@ namespace Railways.PassengerSystem
             OnPassengerBoarded?.Invoke(passenger);
         }
 
+        protected override void CheckIfMaxPassengerBoarded()
+        {
+        }
+
         public void SetPassengerEntry(bool allowEntry)
         {
             AllowPassenger = allowEntry;
