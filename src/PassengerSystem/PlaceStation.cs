@@ -53,6 +53,7 @@ namespace Railways.PassengerSystem {
         var area = GetRandomArea(avoidPath);
         station.MaxPassengers = area.passengerCount;
         station.SpawnVerticalDirection = area.pathSettings.SpawnSide;
+        station.SpawnPassengerInDirection = spawnDirection;
         station.MoveStationTo(area.pathSettings.GetPath(), area.stationStartPercent);
 
         // if doesn't overlap, Place!

@@ -87,7 +87,7 @@ namespace Railways.PassengerSystem {
     public void SpawnPassengers() {
       passengerSpawner.SpawnPassengers();
       StartCoroutine(TogglePassengerOnWithPause());
-      PassengersCount = MaxPassengers;
+      PassengersCount = passengerSpawner.PassengersList.Length;
       OnPassengersSpawn?.Invoke();
     }
 
