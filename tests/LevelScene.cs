@@ -108,6 +108,7 @@ namespace Railways.Tests
             Add<TrainCollision>(engine, "collider", col);
             engine.AddComponent<TrainPartsInputHandler>();
 
+            Add<TrainMovingSound>(go, "moveSFX", Clip("move")); // before Train, so it hears the train's first start
             Add<Train>(go, "Speed", s.Speed, "Acceleration", 3f, "CarriageSettings", new TrainCarriageManager.CarriageSettings
             {
                 CarriagePrefab = carriage,

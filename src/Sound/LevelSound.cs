@@ -34,8 +34,9 @@ namespace Railways.Sound
 
         private void FadeOutSounds()
         {
+            bool muted = SoundMuted;
             SoundFader.FadeSoundVolume(0f, fadeOutDuration);
-            CoroutinedFunctions.WaitFor(fadeOutDuration, MakeSoundNormal);
+            CoroutinedFunctions.WaitFor(fadeOutDuration, () => { SoundMuted = muted; MakeSoundNormal(); });
         }
 
         private void MakeSoundNormal()
