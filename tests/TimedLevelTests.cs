@@ -136,6 +136,23 @@ namespace Railways.Tests
             Assert.Empty(Engine.Errors);
         }
 
+        // A station placed again with more passengers than its first placement still empties.
+        [Fact]
+        public void AStationPlacedAgainWithMorePassengersStillEmpties()
+        {
+            var level = LevelScene.Load(RedStationsOnA(100));
+            Engine.Run(0.5f);
+            var station = level.Stations[0];
+            bool emptied = false;
+            station.OnStationEmpty += () => emptied = true;
+            station.MaxPassengers = 3;
+            station.MoveStationTo(station.Path, 0.5f);
+            station.SpawnPassengers();
+            Engine.Run(0.5f);
+            station.DespawnAllPassengers();
+            Assert.True(emptied);
+        }
+
         [Fact]
         public void FullProgressWinsOnceStopsInputAndSavesTheStars()
         {
