@@ -21,7 +21,6 @@ namespace Railways
         public void Reverify()
         {
             RecievedResponse = false;
-            errorMessage = null;
             InitVerification();
         }
 

@@ -8,8 +8,6 @@ namespace Railways
     {
         [SerializeField] int passengerTarget = 30;
 
-        bool active = true;
-
         public int Score { get; private set; }
         public float Progess => Mathf.Clamp01((float)Score / passengerTarget);
         public int StarCount => Mathf.Min(3, Score * 3 / passengerTarget);
@@ -23,7 +21,7 @@ namespace Railways
 
         void AddPassenger()
         {
-            if (!active || (LevelManager.Instance && !LevelManager.Instance.LevelActive))
+            if (!enabled || (LevelManager.Instance && !LevelManager.Instance.LevelActive))
                 return;
 
             Score++;
@@ -32,7 +30,7 @@ namespace Railways
 
         public void TurnOff()
         {
-            active = false;
+            enabled = false;
         }
     }
 }

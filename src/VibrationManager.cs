@@ -5,7 +5,7 @@ namespace Railways
 {
     public static class VibrationManager
     {
-        public enum VibrationType { Light, Medium, Heavy }
+        public enum VibrationType { Light, Heavy }
 
         const string SaveCode = "vibration";
         static bool? enabled;

@@ -12,10 +12,6 @@ namespace Railways.Effects
 
         private void Awake()
         {
-            if (panel == null)
-            {
-                panel = GetComponent<CanvasGroup>();
-            }
             panel.alpha = targetAlpha;
         }
 

@@ -48,7 +48,7 @@ namespace Railways.Effects
                     state = States[i];
                 }
             }
-            if (animator && state != current)
+            if (state != current)
             {
                 animator.Play(state);
             }

@@ -24,7 +24,7 @@ namespace Helper
 
         public void Update()
         {
-            if (!running || Check == null) return;
+            if (!running) return;
 
             T value = Check();
             if (EqualityComparer<T>.Default.Equals(value, lastValue)) return;

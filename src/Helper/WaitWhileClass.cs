@@ -7,16 +7,13 @@ namespace Helper
     {
         internal Func<bool> Predicate { get; set; }
 
-        public float ElapsedTime { get; private set; }
-
+        // Nothing here counts time: the predicate keeps its own.
         public void ResetTime()
         {
-            ElapsedTime = 0;
         }
 
         void Update()
         {
-            ElapsedTime += Time.deltaTime;
             if (!Predicate()) Destroy(this);
         }
     }

@@ -2,7 +2,7 @@ using Railways.SaveSystem;
 
 namespace LevelUnlocker
 {
-    // Level 1 (index 0) is always open; level i opens with 2*i stars in timed mode or 50*i total endless score.
+    // Level index i opens with 2*i stars in timed mode or 50*i total endless score, so level 1 (index 0) is always open.
     public static class LevelUnlockedChecker
     {
         const int StarsPerLevel = 2;
@@ -10,8 +10,7 @@ namespace LevelUnlocker
 
         public static bool LevelUnlocked(int levelIndex)
         {
-            return levelIndex == 0
-                || TimedModeLevelSave.TotalStars >= GetStarsNeededToUnlockLevelTimedMode(levelIndex)
+            return TimedModeLevelSave.TotalStars >= GetStarsNeededToUnlockLevelTimedMode(levelIndex)
                 || EndlessModeLevelSave.TotalScore >= GetScoreNeededToUnlockLevelEndlessMode(levelIndex);
         }
 

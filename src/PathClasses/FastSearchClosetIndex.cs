@@ -8,7 +8,7 @@ namespace Railways.PathClasses {
 
     public FastSearchClosetIndex(Path path, int resolution) {
       this.path = path;
-      step = Mathf.Max(1, resolution);
+      step = resolution;
     }
 
     public int Search(Vector3 position) {

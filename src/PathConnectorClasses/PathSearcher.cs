@@ -21,7 +21,6 @@ namespace Railways.PathConnectorClasses
         public void Search()
         {
             Vector3 pointer = input.PointerWorldPosition;
-            pointer.z = 0;
             float bestDistance = connector.DistanceThreshold;
             SnapedPath = null;
 

@@ -22,8 +22,7 @@ namespace Railways.TutorialSystem
         {
             foreach (var text in texts)
                 text.gameObject.SetActive(false);
-            if (skipButton)
-                skipButton.onClick.AddListener(() => OnSkipButtonDown?.Invoke());
+            skipButton.onClick.AddListener(() => OnSkipButtonDown?.Invoke());
         }
 
         public void ShowNext()

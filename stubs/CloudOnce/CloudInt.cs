@@ -6,13 +6,11 @@ namespace CloudOnce.Internal
     public abstract class PersistentValue<T>
     {
         public string Key { get; }
-        public PersistenceType PersistenceType { get; }
         protected readonly T defaultValue;
 
         protected PersistentValue(string key, PersistenceType persistenceType, T value)
         {
             Key = key;
-            PersistenceType = persistenceType;
             defaultValue = value;
         }
 

@@ -66,11 +66,6 @@ namespace DG.Tweening
     {
         public static T Play<T>(this T t) where T : Tween => t;
 
-        public static void Kill(this Tween t, bool complete = false)
-        {
-            if (complete && t.active && t.TargetAlive)
-                t.Advance(float.PositiveInfinity);
-            t.active = false;
-        }
+        public static void Kill(this Tween t) => t.active = false;
     }
 }

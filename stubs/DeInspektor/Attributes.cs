@@ -4,14 +4,12 @@ using UnityEngine;
 
 namespace DG.DeInspektor.Attributes
 {
-    public enum DeButtonMode { Default, OnlyInPlayMode }
+    public enum DeButtonMode { OnlyInPlayMode }
 
     [AttributeUsage(AttributeTargets.Method)]
     public class DeMethodButtonAttribute : Attribute
     {
         public DeButtonMode mode;
-
-        public DeMethodButtonAttribute(string buttonText = null, int order = 0, params object[] parameters) { }
     }
 
     public class DeImagePreviewAttribute : PropertyAttribute { }

@@ -9,7 +9,6 @@ namespace Facebook.Unity
     public static class FB
     {
         public static bool IsInitialized { get; private set; }
-        public static int AppActivations { get; private set; }
         public static bool? AdvertiserIDCollectionEnabled { get; private set; }
         public static readonly List<(string Name, float? ValueToSum, Dictionary<string, object> Parameters)> LoggedEvents =
             new List<(string, float?, Dictionary<string, object>)>();
@@ -21,11 +20,7 @@ namespace Facebook.Unity
             onInitComplete?.Invoke();
         }
 
-        public static void ActivateApp()
-        {
-            AppActivations++;
-            Debug.Log("[Facebook] App activated");
-        }
+        public static void ActivateApp() => Debug.Log("[Facebook] App activated");
 
         public static void LogAppEvent(string logEvent, float? valueToSum = null, Dictionary<string, object> parameters = null)
         {
@@ -37,7 +32,6 @@ namespace Facebook.Unity
         public static void ResetState()
         {
             IsInitialized = false;
-            AppActivations = 0;
             AdvertiserIDCollectionEnabled = null;
             LoggedEvents.Clear();
         }

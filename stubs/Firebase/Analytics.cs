@@ -24,24 +24,24 @@ namespace Firebase.Analytics
 
     public static class FirebaseAnalytics
     {
-        public static bool CollectionEnabled { get; private set; } = true;
+        static bool collectionEnabled = true;
         public static readonly List<(string Name, Parameter[] Parameters)> LoggedEvents = new List<(string, Parameter[])>();
 
         public static void LogEvent(string name) => LogEvent(name, new Parameter[0]);
 
         public static void LogEvent(string name, params Parameter[] parameters)
         {
-            if (!CollectionEnabled)
+            if (!collectionEnabled)
                 return;
             LoggedEvents.Add((name, parameters));
             Debug.Log("[Firebase] Analytics event " + name + "(" + string.Join<Parameter>(", ", parameters) + ")");
         }
 
-        public static void SetAnalyticsCollectionEnabled(bool enabled) => CollectionEnabled = enabled;
+        public static void SetAnalyticsCollectionEnabled(bool enabled) => collectionEnabled = enabled;
 
         internal static void ResetState()
         {
-            CollectionEnabled = true;
+            collectionEnabled = true;
             LoggedEvents.Clear();
         }
     }

@@ -3,7 +3,7 @@ using System;
 
 namespace PlayLicensing
 {
-    public enum LicenseResponse { Licensed, NotLicensed, ServiceUnavailable }
+    public enum LicenseResponse { Licensed, NotLicensed }
 
     public static class LicenseChecker
     {

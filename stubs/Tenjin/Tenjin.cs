@@ -12,7 +12,7 @@ public static class Tenjin
             var go = new GameObject("Tenjin");
             Object.DontDestroyOnLoad(go);
             instance = go.AddComponent<BaseTenjin>();
-            BaseTenjin.ApiKey = apiKey;
+            Debug.Log("[Tenjin] Instance for key " + apiKey);
         }
         return instance;
     }
@@ -20,7 +20,6 @@ public static class Tenjin
 
 public class BaseTenjin : MonoBehaviour
 {
-    public static string ApiKey { get; internal set; }
     public static int Connections { get; private set; }
     public static bool OptedIn { get; private set; }
     public static bool OptedOut { get; private set; }
@@ -28,7 +27,7 @@ public class BaseTenjin : MonoBehaviour
     public void Connect()
     {
         Connections++;
-        Debug.Log("[Tenjin] Connected with key " + ApiKey);
+        Debug.Log("[Tenjin] Connected");
     }
 
     public void OptIn()
@@ -47,7 +46,6 @@ public class BaseTenjin : MonoBehaviour
 
     public static void ResetState()
     {
-        ApiKey = null;
         Connections = 0;
         OptedIn = OptedOut = false;
     }

@@ -8,8 +8,6 @@ namespace UnityEngine
     {
         public float time, value, inTangent, outTangent;
 
-        public Keyframe(float time, float value) : this(time, value, 0f, 0f) { }
-
         public Keyframe(float time, float value, float inTangent, float outTangent)
         {
             this.time = time; this.value = value; this.inTangent = inTangent; this.outTangent = outTangent;
@@ -23,26 +21,17 @@ namespace UnityEngine
 
         public AnimationCurve() : this(new Keyframe[0]) { }
 
-        public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
-
-        public Keyframe[] keys
+        public AnimationCurve(params Keyframe[] keys)
         {
-            get => (Keyframe[])m_Curve.Clone();
-            set { m_Curve = (Keyframe[])(value ?? new Keyframe[0]).Clone(); Array.Sort(m_Curve, (a, b) => a.time.CompareTo(b.time)); }
+            m_Curve = (Keyframe[])keys.Clone();
+            Array.Sort(m_Curve, (a, b) => a.time.CompareTo(b.time));
         }
-
-        public int length => m_Curve.Length;
-
-        public Keyframe this[int index] => m_Curve[index];
 
         public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
         {
             float s = timeEnd == timeStart ? 0f : (valueEnd - valueStart) / (timeEnd - timeStart);
             return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, s), new Keyframe(timeEnd, valueEnd, s, 0f));
         }
-
-        public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd) =>
-            new AnimationCurve(new Keyframe(timeStart, valueStart), new Keyframe(timeEnd, valueEnd));
 
         public float Evaluate(float time)
         {

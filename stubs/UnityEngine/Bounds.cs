@@ -18,9 +18,6 @@ namespace UnityEngine
         public Vector3 min => new Vector3(center.x - extents.x, center.y - extents.y, center.z - extents.z);
         public Vector3 max => new Vector3(center.x + extents.x, center.y + extents.y, center.z + extents.z);
 
-        public bool Contains(Vector3 p) =>
-            Math.Abs(p.x - center.x) <= extents.x && Math.Abs(p.y - center.y) <= extents.y && Math.Abs(p.z - center.z) <= extents.z;
-
         public void Encapsulate(Vector3 p)
         {
             Vector3 lo = min, hi = max;
@@ -34,15 +31,6 @@ namespace UnityEngine
     [Serializable]
     public struct Rect
     {
-        public float x, y, width, height;
-
-        public Rect(float x, float y, float width, float height)
-        {
-            this.x = x; this.y = y; this.width = width; this.height = height;
-        }
-
-        public Vector2 size => new Vector2(width, height);
-        public Vector2 center => new Vector2(x + width * 0.5f, y + height * 0.5f);
-        public bool Contains(Vector2 p) => p.x >= x && p.x < x + width && p.y >= y && p.y < y + height;
+        public float width, height;
     }
 }

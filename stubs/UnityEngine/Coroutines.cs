@@ -10,7 +10,6 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour owner;
-        internal IEnumerator root;
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal object wait;
         internal int resumeFrame;
@@ -53,12 +52,5 @@ namespace UnityEngine
         readonly Func<bool> predicate;
         public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
         public override bool keepWaiting => !predicate();
-    }
-
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-        public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting => predicate();
     }
 }

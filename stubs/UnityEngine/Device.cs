@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (not rebuilt): device services — Handheld vibration and the iOS review prompt (recorded only).
+// Stand-in for the Unity engine (not rebuilt): device services — Handheld vibration and the iOS review prompt.
 namespace UnityEngine
 {
     public static class Handheld
@@ -12,7 +12,6 @@ namespace UnityEngine.iOS
 {
     public static class Device
     {
-        public static int StoreReviewRequests { get; internal set; }
-        public static bool RequestStoreReview() { StoreReviewRequests++; return true; }
+        public static bool RequestStoreReview() => true;
     }
 }

@@ -2,7 +2,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using UnityEngine.SceneManagement;
 
 namespace UnityEngine
 {
@@ -10,7 +9,6 @@ namespace UnityEngine
     {
         internal readonly List<Component> components = new List<Component>();
         internal bool active = true, asset, persistent;
-        internal Scene home;
         Transform tr;
 
         public GameObject() : this("New Game Object") { }
@@ -25,7 +23,6 @@ namespace UnityEngine
         {
             this.name = name;
             this.asset = asset;
-            home = Engine.activeScene;
             tr = rect ? new RectTransform() : new Transform();
             tr.go = this;
             components.Add(tr);
@@ -39,8 +36,6 @@ namespace UnityEngine
         public bool CompareTag(string tag) => this.tag == tag;
         public bool activeSelf => active;
         public bool activeInHierarchy => active && (tr.parent == null || tr.parent.gameObject.activeInHierarchy);
-        public bool isStatic { get; set; }
-        public Scene scene => tr.root.gameObject.persistent ? Engine.ddolScene : tr.root.gameObject.home;
         internal bool IsAsset => tr.root.gameObject.asset;
         internal bool Live => !destroyed && !IsAsset;
 
@@ -77,13 +72,10 @@ namespace UnityEngine
 
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
         public Component GetComponent(Type type) => components.FirstOrDefault(type.IsInstanceOfType);
-        public bool TryGetComponent<T>(out T component) { component = GetComponent<T>(); return component != null; }
         public T[] GetComponents<T>() => components.OfType<T>().ToArray();
-        public Component[] GetComponents(Type type) => components.Where(type.IsInstanceOfType).ToArray();
         public T GetComponentInChildren<T>(bool includeInactive = false) => (T)(object)GetComponentInChildren(typeof(T), includeInactive);
         public Component GetComponentInChildren(Type type, bool includeInactive = false) => InChildren(type, includeInactive).FirstOrDefault();
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => InChildren(typeof(T), includeInactive).Cast<T>().ToArray();
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) => InChildren(type, includeInactive).ToArray();
         public T GetComponentInParent<T>(bool includeInactive = false) => (T)(object)GetComponentInParent(typeof(T), includeInactive);
         public Component GetComponentInParent(Type type, bool includeInactive = false)
         {
@@ -114,6 +106,5 @@ namespace UnityEngine
         }
 
         public static GameObject Find(string name) => Engine.objects.FirstOrDefault(o => o.name == name && o.Live && o.activeInHierarchy);
-        public static GameObject FindWithTag(string tag) => Engine.objects.FirstOrDefault(o => o.tag == tag && o.Live && o.activeInHierarchy);
     }
 }

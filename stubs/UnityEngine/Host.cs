@@ -33,13 +33,12 @@ namespace UnityEngine
         internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>(), unstarted = new List<MonoBehaviour>();
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
         internal static readonly List<(Object obj, float time)> destroys = new List<(Object, float)>();
-        internal static readonly Dictionary<int, (string name, Action build)> scenes = new Dictionary<int, (string, Action)>();
+        static readonly Dictionary<int, Action> scenes = new Dictionary<int, Action>();
         static readonly Dictionary<(Type, string, bool), MethodInfo> messages = new Dictionary<(Type, string, bool), MethodInfo>();
-        internal static readonly Scene ddolScene = new Scene { handle = -1, buildIndex = -1, name = "DontDestroyOnLoad" };
-        internal static Scene activeScene = new Scene { handle = 1, buildIndex = -1, name = "" };
+        internal static Scene activeScene = new Scene { buildIndex = -1 };
         internal static int? pendingScene;
-        internal static int defer, assetMode, nextHandle = 2;
-        internal static float levelLoadTime, fixedAcc;
+        internal static int defer, assetMode;
+        static float fixedAcc;
         static bool initialized;
         static List<MethodInfo> initMethods;
 
@@ -50,7 +49,7 @@ namespace UnityEngine
 
         // ---- host surface ----
 
-        public static void RegisterScene(int buildIndex, string name, Action build) => scenes[buildIndex] = (name, build);
+        public static void RegisterScene(int buildIndex, string name, Action build) => scenes[buildIndex] = build;
 
         public static void Step(float seconds = 1f / 60f)
         {
@@ -90,7 +89,7 @@ namespace UnityEngine
         public static void LoadSceneNow(int buildIndex)
         {
             pendingScene = null;
-            if (!scenes.TryGetValue(buildIndex, out var scene)) { Debug.LogError($"Scene with build index {buildIndex} couldn't be loaded: not registered"); return; }
+            if (!scenes.TryGetValue(buildIndex, out var build)) { Debug.LogError($"Scene with build index {buildIndex} couldn't be loaded: not registered"); return; }
             if (!initialized)
             {
                 initialized = true;
@@ -98,10 +97,9 @@ namespace UnityEngine
             }
             foreach (var go in objects.ToArray())
                 if (go.Live && go.transform.parent == null && !go.persistent) DestroyNow(go);
-            activeScene = new Scene { handle = nextHandle++, buildIndex = buildIndex, name = scene.name };
-            levelLoadTime = Time.t;
+            activeScene = new Scene { buildIndex = buildIndex };
             defer++;
-            try { scene.build(); }
+            try { build(); }
             finally { defer--; }
             foreach (var go in objects.ToArray())
                 if (go.Live && go.transform.parent == null) Wake(go);
@@ -116,12 +114,12 @@ namespace UnityEngine
                 foreach (var c in go.components) c.destroyed = true;
             }
             objects.Clear(); behaviours.Clear(); unstarted.Clear(); coroutines.Clear(); destroys.Clear(); scenes.Clear(); OpenedUrls.Clear(); Errors.Clear();
-            activeScene = new Scene { handle = 1, buildIndex = -1, name = "" };
+            activeScene = new Scene { buildIndex = -1 };
             pendingScene = null;
             defer = assetMode = 0;
             initialized = Quitted = false;
             Time.frameCount = 0;
-            Time.dt = Time.udt = Time.t = Time.ut = Time.ft = fixedAcc = levelLoadTime = 0f;
+            Time.dt = Time.udt = Time.t = Time.ut = Time.ft = fixedAcc = 0f;
             Time.timeScale = 1f;
             Time.fixedDeltaTime = 0.02f;
             Input.held = false;
@@ -271,7 +269,7 @@ namespace UnityEngine
                 Debug.LogError($"Coroutine couldn't be started because the game object '{mb.name}' is inactive!");
                 return null;
             }
-            var c = new Coroutine { owner = mb, root = routine };
+            var c = new Coroutine { owner = mb };
             c.stack.Push(routine);
             coroutines.Add(c);
             Advance(c);
@@ -370,7 +368,7 @@ namespace UnityEngine
 
         // ---- Instantiate ----
 
-        internal static Object Clone(Object original, Transform parent, bool worldStays, (Vector3 pos, Quaternion rot)? at)
+        internal static Object Clone(Object original, Transform parent, (Vector3 pos, Quaternion rot)? at)
         {
             if (Object.Dead(original)) throw new ArgumentException("The Object you want to instantiate is null.");
             var src = original as GameObject ?? (original as Component)?.gameObject;
@@ -392,7 +390,7 @@ namespace UnityEngine
                 root.name = src.name + "(Clone)";
                 var t = root.transform;
                 t.SetParent(parent, false);
-                if (at != null || parent == null || worldStays)
+                if (at != null || parent == null)
                 {
                     var (pos, rot) = at ?? (src.transform.position, src.transform.rotation);
                     t.position = pos;
@@ -409,7 +407,7 @@ namespace UnityEngine
             var g = new GameObject(assetMode > 0, src.name, src.transform is RectTransform) { active = src.active, layer = src.layer, tag = src.tag };
             Transform a = src.transform, b = g.transform;
             b.lpos = a.lpos; b.lrot = a.lrot; b.lscale = a.lscale;
-            if (a is RectTransform ra && b is RectTransform rb) { rb.size = ra.size; rb.amin = ra.amin; rb.amax = ra.amax; rb.piv = ra.piv; }
+            if (a is RectTransform ra && b is RectTransform rb) { rb.sizeDelta = ra.sizeDelta; }
             map[src] = g;
             map[a] = b;
             foreach (var c in src.components.Skip(1))

@@ -8,16 +8,7 @@ namespace UnityEngine
     {
         [SerializeField] int m_Mask;
 
-        public int value { get => m_Mask; set => m_Mask = value; }
-
         public static implicit operator int(LayerMask mask) => mask.m_Mask;
         public static implicit operator LayerMask(int intVal) => new LayerMask { m_Mask = intVal };
-
-        public static int GetMask(params int[] layers)
-        {
-            int m = 0;
-            foreach (int l in layers) m |= 1 << l;
-            return m;
-        }
     }
 }

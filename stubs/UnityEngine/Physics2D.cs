@@ -10,10 +10,7 @@ namespace UnityEngine
     public sealed class Rigidbody2D : Component
     {
         public RigidbodyType2D bodyType = RigidbodyType2D.Dynamic;
-        public bool simulated = true;
-        public float gravityScale = 1f, mass = 1f;
         public Vector2 velocity;
-        public float angularVelocity;
 
         public bool isKinematic { get => bodyType == RigidbodyType2D.Kinematic; set => bodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; }
 
@@ -23,16 +20,6 @@ namespace UnityEngine
             set => transform.position = new Vector3(value.x, value.y, transform.position.z);
         }
 
-        public float rotation
-        {
-            get { var q = transform.rotation; return MathF.Atan2(2f * (q.w * q.z + q.x * q.y), 1f - 2f * (q.y * q.y + q.z * q.z)) * Mathf.Rad2Deg; }
-            set => transform.rotation = Quaternion.Euler(0f, 0f, value);
-        }
-
-        public void MovePosition(Vector2 position) => this.position = position;
-        public void MoveRotation(float angle) => rotation = angle;
-        public void MoveRotation(Quaternion rotation) => transform.rotation = rotation;
-        public void SetRotation(float angle) => rotation = angle;
         public void SetRotation(Quaternion rotation) => transform.rotation = rotation;
     }
 
@@ -52,16 +39,6 @@ namespace UnityEngine
 
         internal Vector2 World(Vector2 local) => transform.TransformPoint(local + offset);
 
-        public Bounds bounds
-        {
-            get
-            {
-                var (x0, y0, x1, y1) = Physics2D.Box(Parts().ToArray());
-                return new Bounds(new Vector3((x0 + x1) / 2, (y0 + y1) / 2), new Vector3(x1 - x0, y1 - y0));
-            }
-        }
-
-        public bool OverlapPoint(Vector2 point) => Physics2D.Distance(this, new[] { point }, 0f) <= 0f;
     }
 
     public sealed class CircleCollider2D : Collider2D
@@ -94,7 +71,6 @@ namespace UnityEngine
 
         public Vector2[] points { get => (Vector2[])m_Points.Clone(); set => m_Points = (Vector2[])value.Clone(); }
         public int pointCount => m_Points.Length;
-        public int edgeCount => Math.Max(0, m_Points.Length - 1);
 
         internal override IEnumerable<(Vector2[], float)> Parts()
         {
@@ -106,30 +82,17 @@ namespace UnityEngine
     public struct RaycastHit2D
     {
         public Collider2D collider { get; internal set; }
-        public Vector2 point { get; internal set; }
-        public Vector2 normal { get; internal set; }
-        public Vector2 centroid { get; internal set; }
-        public float distance { get; internal set; }
-        public float fraction { get; internal set; }
-        public Transform transform => collider ? collider.transform : null;
-        public Rigidbody2D rigidbody => collider ? collider.attachedRigidbody : null;
-        public static implicit operator bool(RaycastHit2D hit) => hit.collider != null;
     }
 
     public class Physics2D
     {
-        public const int IgnoreRaycastLayer = 4, DefaultRaycastLayers = -5, AllLayers = -1;
-        public static bool queriesHitTriggers = true;
+        public const int DefaultRaycastLayers = -5;
         static HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>();
 
         internal static void Reset() => touching = new HashSet<(Collider2D, Collider2D)>();
 
         static IEnumerable<Collider2D> Colliders(int layerMask) =>
-            Object.FindObjectsOfType<Collider2D>().Where(c => c.Live && (layerMask & (1 << c.gameObject.layer)) != 0 && (queriesHitTriggers || !c.isTrigger));
-
-        public static Collider2D OverlapPoint(Vector2 point, int layerMask = DefaultRaycastLayers) => OverlapPointAll(point, layerMask).FirstOrDefault();
-        public static Collider2D[] OverlapPointAll(Vector2 point, int layerMask = DefaultRaycastLayers) => OverlapCircleAll(point, 0f, layerMask);
-        public static Collider2D OverlapCircle(Vector2 point, float radius, int layerMask = DefaultRaycastLayers) => OverlapCircleAll(point, radius, layerMask).FirstOrDefault();
+            Object.FindObjectsOfType<Collider2D>().Where(c => c.Live && (layerMask & (1 << c.gameObject.layer)) != 0);
 
         public static Collider2D[] OverlapCircleAll(Vector2 point, float radius, int layerMask = DefaultRaycastLayers) =>
             Colliders(layerMask).Where(c => Distance(c, new[] { point }, radius) <= 0f).ToArray();
@@ -142,42 +105,32 @@ namespace UnityEngine
             return n;
         }
 
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers) =>
-            CircleCast(origin, 0f, direction, distance, layerMask);
-
-        public static RaycastHit2D CircleCast(Vector2 origin, float radius, Vector2 direction, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers) =>
-            CircleCastAll(origin, radius, direction, distance, layerMask).FirstOrDefault();
-
-        // Conservative advancement of the circle along the ray against each collider; hits sorted by distance.
-        public static RaycastHit2D[] CircleCastAll(Vector2 origin, float radius, Vector2 direction, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
+        // Conservative advancement of the circle along the ray against each collider; the nearest hit.
+        public static RaycastHit2D CircleCast(Vector2 origin, float radius, Vector2 direction, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
         {
             var dir = direction.normalized;
-            float max = float.IsInfinity(distance) ? 1e4f : distance;
-            var hits = new List<RaycastHit2D>();
+            float max = float.IsInfinity(distance) ? 1e4f : distance, best = float.PositiveInfinity;
+            var hit = new RaycastHit2D();
             foreach (var c in Colliders(layerMask))
             {
                 float t = 0f;
-                for (int i = 0; i < 100 && t <= max; i++)
+                for (int i = 0; i < 100 && t <= max && t < best; i++)
                 {
-                    var centre = origin + dir * t;
-                    float d = Distance(c, new[] { centre }, radius);
+                    float d = Distance(c, new[] { origin + dir * t }, radius);
                     if (d > 1e-4f) { t += d; continue; }
-                    var p = Closest(c, centre);
-                    var n = (centre - p).normalized;
-                    hits.Add(new RaycastHit2D { collider = c, point = p, normal = n == Vector2.zero ? -dir : n, centroid = centre, distance = t, fraction = max > 0 ? t / max : 0f });
+                    best = t;
+                    hit.collider = c;
                     break;
                 }
             }
-            return hits.OrderBy(h => h.distance).ToArray();
+            return hit;
         }
 
         internal static void Step(float dt)
         {
             foreach (var rb in Object.FindObjectsOfType<Rigidbody2D>())
             {
-                if (!rb.simulated || rb.bodyType == RigidbodyType2D.Static) continue;
-                if (rb.velocity != Vector2.zero) rb.position += rb.velocity * dt;
-                if (rb.angularVelocity != 0f) rb.rotation += rb.angularVelocity * dt;
+                if (rb.bodyType != RigidbodyType2D.Static && rb.velocity != Vector2.zero) rb.position += rb.velocity * dt;
             }
 
             var cols = Object.FindObjectsOfType<Collider2D>().Where(c => c.Live).OrderBy(c => c.serial).ToArray();
@@ -188,10 +141,10 @@ namespace UnityEngine
             for (int i = 0; i < cols.Length; i++)
                 for (int j = i + 1; j < cols.Length; j++)
                 {
-                    Collider2D a = cols[i], b = cols[j];
+                    Collider2D a = cols[i], b = cols[j]; // a pair where either is a trigger; parts of one body never pair
                     var (ba, bb) = (boxes[i], boxes[j]);
                     if (!a.isTrigger && !b.isTrigger || ba.x1 < bb.x0 || bb.x1 < ba.x0 || ba.y1 < bb.y0 || bb.y1 < ba.y0
-                        || a.gameObject == b.gameObject || rbs[i] != null && rbs[i] == rbs[j]) continue;
+                        || a.gameObject == b.gameObject || rbs[i] && rbs[i] == rbs[j]) continue;
                     if (parts[i].Any(p => parts[j].Any(q => PartDistance(p.pts, q.pts) <= p.r + q.r))) now.Add((a, b));
                 }
             var before = touching;
@@ -228,23 +181,6 @@ namespace UnityEngine
             float best = float.PositiveInfinity;
             foreach (var (q, qr) in c.Parts())
                 best = Math.Min(best, Math.Max(0f, PartDistance(pts, q) - qr - r));
-            return best;
-        }
-
-        static Vector2 Closest(Collider2D c, Vector2 p)
-        {
-            Vector2 best = p;
-            float bd = float.PositiveInfinity;
-            foreach (var (q, qr) in c.Parts())
-            {
-                if (q.Length > 2 && Inside(p, q)) return p;
-                foreach (var (s0, s1) in Edges(q))
-                {
-                    var cp = ClosestOnSegment(p, s0, s1);
-                    float d = (p - cp).magnitude - qr;
-                    if (d < bd) { bd = d; best = d <= 0f ? p : cp + (p - cp).normalized * qr; }
-                }
-            }
             return best;
         }
 

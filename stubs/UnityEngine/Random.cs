@@ -7,8 +7,6 @@ namespace UnityEngine
 
         public static void InitState(int seed) { rng = new System.Random(seed); }
 
-        public static float value => (float)rng.NextDouble();
-
         public static float Range(float minInclusive, float maxInclusive) =>
             minInclusive + (float)(rng.NextDouble() * (maxInclusive - minInclusive));
 

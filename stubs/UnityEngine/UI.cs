@@ -7,14 +7,13 @@ namespace UnityEngine
 {
     public sealed class Canvas : Behaviour
     {
-        public int sortingOrder;
         public static void ForceUpdateCanvases() { }
     }
 
     public sealed class CanvasGroup : Behaviour
     {
         public float alpha = 1f;
-        public bool interactable = true, blocksRaycasts = true, ignoreParentGroups;
+        public bool interactable = true, blocksRaycasts = true;
     }
 }
 
@@ -24,7 +23,6 @@ namespace UnityEngine.EventSystems
 
     public class PointerEventData : BaseEventData
     {
-        public Vector2 position { get; set; }
         public Vector2 delta { get; set; }
     }
 }
@@ -38,18 +36,13 @@ namespace UnityEngine.UI
 
         public virtual Color color { get => m_Color; set => m_Color = value; }
         public virtual bool raycastTarget { get => m_RaycastTarget; set => m_RaycastTarget = value; }
-        public RectTransform rectTransform => transform as RectTransform;
     }
 
     public abstract class MaskableGraphic : Graphic { }
 
     public class Image : MaskableGraphic
     {
-        public enum Type { Simple, Sliced, Tiled, Filled }
-
         public Sprite sprite;
-        public Type type;
-        public bool preserveAspect;
         [SerializeField] float m_FillAmount = 1f;
 
         public float fillAmount { get => m_FillAmount; set => m_FillAmount = Mathf.Clamp01(value); }
@@ -68,7 +61,6 @@ namespace UnityEngine.UI
             {
                 var g = t.GetComponent<CanvasGroup>();
                 if (g && g.enabled && !g.interactable) return false;
-                if (g && g.enabled && g.ignoreParentGroups) break;
             }
             return true;
         }
@@ -92,6 +84,5 @@ namespace UnityEngine.UI
     public static class LayoutRebuilder
     {
         public static void MarkLayoutForRebuild(RectTransform rect) { }
-        public static void ForceRebuildLayoutImmediate(RectTransform layoutRoot) { }
     }
 }

@@ -21,10 +21,6 @@ namespace Railways.Effects.VehicleEffects
         private void Awake()
         {
             line = GetComponent<LineRenderer>();
-            if (line == null)
-            {
-                line = gameObject.AddComponent<LineRenderer>();
-            }
         }
 
         public void SetColor(Color color)
@@ -112,11 +108,6 @@ namespace Railways.Effects.VehicleEffects
         private void OnDisable()
         {
             OnPulseDelete?.Invoke();
-            OnPulseDelete = null;
-            OnPulseFinished = null;
-            finished = true;
-            route.Clear();
-            line.positionCount = 0;
         }
     }
 }

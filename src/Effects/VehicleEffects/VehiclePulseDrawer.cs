@@ -36,11 +36,7 @@ namespace Railways.Effects.VehicleEffects
 
         private void Start()
         {
-            VehiclePathConnectorHandler handler = GetComponent<VehiclePathConnectorHandler>();
-            if (handler)
-            {
-                handler.OnPathConnectorSpawn += connector => connector.OnPathConnected += PathConnected;
-            }
+            GetComponent<VehiclePathConnectorHandler>().OnPathConnectorSpawn += connector => connector.OnPathConnected += PathConnected;
         }
 
         private void PathConnected(PathConnector connector)
@@ -49,10 +45,10 @@ namespace Railways.Effects.VehicleEffects
             loopPulse.Destroy();
             forwardPulse.CreateNew();
 
-            Path path = connector.SnapedPath;
-            if (path.PathType == Path.Type.Normal && path.GetComponent<PathEndPoints>())
+            // The snapped path is always a Normal one; it loops when it has end points.
+            if (connector.SnapedPath.GetComponent<PathEndPoints>())
             {
-                loopPulse.CreateNew(path);
+                loopPulse.CreateNew(connector.SnapedPath);
             }
             OnPulseSpawn?.Invoke();
         }
@@ -72,8 +68,8 @@ namespace Railways.Effects.VehicleEffects
 
         private void OnDestroy()
         {
-            forwardPulse?.Destroy();
-            loopPulse?.Destroy();
+            forwardPulse.Destroy();
+            loopPulse.Destroy();
         }
     }
 }

@@ -18,8 +18,7 @@ namespace Helper.UI
 
         protected virtual void Start()
         {
-            if (!button) button = GetComponent<Button>();
-            if (button) button.onClick.AddListener(Toggle);
+            button.onClick.AddListener(Toggle);
             ShowState();
         }
 
@@ -37,7 +36,7 @@ namespace Helper.UI
 
         void ShowState()
         {
-            if (image) image.sprite = CurrentState == State.On ? onSprite : offSprite;
+            image.sprite = CurrentState == State.On ? onSprite : offSprite;
         }
     }
 }

@@ -13,8 +13,8 @@ namespace Railways.UI.Popup {
 		Button noButton;
 
 		void Awake() {
-			if(yesButton) yesButton.onClick.AddListener(Application.Quit);
-			if(noButton) noButton.onClick.AddListener(Hide);
+			yesButton.onClick.AddListener(Application.Quit);
+			noButton.onClick.AddListener(Hide);
 		}
 
 		public override void Show() {
