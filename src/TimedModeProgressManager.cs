@@ -30,7 +30,7 @@ namespace Railways
 
         public void TurnOff()
         {
-            enabled = false;
+            Destroy(this);
         }
     }
 }

@@ -4,6 +4,7 @@ using System.Threading;
 using Railways.GameplayModes;
 using Railways.PassengerSystem;
 using Railways.SaveSystem;
+using Railways.SDK.AchievementSystem;
 using Railways.SDK.RemoteConfig;
 using Railways.VehicleClasses;
 using Railways.VehicleClasses.TrainSystem;
@@ -26,6 +27,7 @@ namespace Railways.Tests
                 "timerManager", Object.FindObjectOfType<TimedModeLevelTimer>(), "spawner", spawner, "DisableList", new GameObject[0], "ActivateList", new GameObject[0]);
             LevelScene.Add<EndlessModeLevelManager>(go, "levelFixer", fixer);
             new GameObject("Save").AddComponent<EndlessModeLevelSave>();
+            new GameObject("Watcher").AddComponent<PassengerCollectedAchievementWatcher>();
         };
 
         static LevelScene.Level LoadEndless(float trainInterval = 20f)
@@ -64,7 +66,7 @@ namespace Railways.Tests
             Assert.Equal(Enumerable.Range(1, m.Score), scores);
             Assert.All(Speeds, s => Assert.Equal(3 + m.Score / 5 * Step, s, 4));
             Assert.All(level.Red.GetComponentsInChildren<TrainCarriage>(), c => Assert.IsType<InfiniteVehiclePassengerCarrier>(Assert.Single(c.GetComponents<VehiclePassengerCarrier>())));
-            Assert.Equal(0, level.Progress.Score);
+            Assert.Null(level.Progress);
             Assert.Equal(0, level.Timer.CurrentTime);
             // No train reported full: an emptied station (8 boarded from two of 4) moves on, its colour not blocked.
             Assert.True(moved > 0);
@@ -77,6 +79,7 @@ namespace Railways.Tests
             Assert.Equal(new[] { LevelResult.Crashed }, level.Results);
             Assert.Equal(m.Score, EndlessModeLevelSave.GetScoreForLevel(0));
             Assert.Equal(m.Score, SaveManager.Load(BestKey));
+            Assert.Equal(m.Score, PassengerCollectedAchievementWatcher.ActiveInstance.TotalPassengerCollected);
             Assert.Empty(Engine.Errors);
         }
 
