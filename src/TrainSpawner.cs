@@ -21,6 +21,8 @@ namespace Railways
 
         [SerializeField] SpawnEntry[] trains = new SpawnEntry[0];
         [SerializeField] float infinityModeInterval = 20f;
+        [SerializeField] LayerMask vehicleMask;
+        [SerializeField] float spawnClearRadius = 0.5f;
 
         public Action<Vehicle> OnSpawn { get; set; }
         public bool OnInfinityMode { get; set; }
@@ -40,6 +42,7 @@ namespace Railways
                 if (!OnInfinityMode)
                     yield break;
                 yield return new WaitForSeconds(infinityModeInterval);
+                yield return new WaitUntil(() => !Physics2D.OverlapCircle(entry.path.GetPathPoints().GetPointAtTime(entry.direction == Direction.Forward ? 0 : 1), spawnClearRadius, vehicleMask));
             }
         }
 

@@ -39,6 +39,8 @@ namespace Railways.Tests
         // Speed gained per step, from the remote config values (start speed 3).
         static float Step => (float)((RemoteConfigData.Endless_MaxSpeed.Value - 3) / RemoteConfigData.Endless_Passenger_To_MaxSpeed.Value * RemoteConfigData.Endless_Passenger_To_IncreaseSpeed.Value);
 
+        static int Reds => Object.FindObjectsOfType<Train>().Count(t => t.GetComponent<GameColorType>().MyColorType == GameColorType.ColorType.Red);
+
         static float[] Speeds => Object.FindObjectsOfType<Train>().Select(t => t.MaxSpeed).ToArray();
 
         [Fact]
@@ -51,7 +53,7 @@ namespace Railways.Tests
             Assert.True(fetched.Wait(5000));
 
             int vibrations = Handheld.VibrateCount;
-            var level = LoadEndless();
+            var level = LoadEndless(trainInterval: 3f);
             var m = EndlessModeLevelManager.Instance;
             int fullReports = 0;
             var scores = new List<int>();
@@ -62,6 +64,14 @@ namespace Railways.Tests
             Engine.Run(0.05f);
             Assert.DoesNotContain(Object.FindObjectsOfType<AudioSource>(), a => a.isPlaying && a.clip.name.EndsWith("Full"));
 
+            // The repeat due at 3 s, while the stopped red train stands at its start, waits until it has pulled away.
+            var red = level.Red;
+            LevelScene.Tap(red);
+            Engine.Run(3.5f);
+            Assert.Equal(1, Reds);
+            Assert.True(level.RunUntil(() => Reds == 2, 5));
+            Assert.True(red.Position.x > 1.6f - LevelScene.TrackHalf);
+
             Assert.True(level.RunUntil(() => m.Score >= 8, 10));
             Assert.Equal(Enumerable.Range(1, m.Score), scores);
             Assert.All(Speeds, s => Assert.Equal(3 + m.Score / 5 * Step, s, 4));
@@ -71,9 +81,10 @@ namespace Railways.Tests
             // No train reported full: an emptied station (8 boarded from two of 4) moves on, its colour not blocked.
             Assert.True(moved > 0);
             Assert.Equal(0, fullReports);
-            Assert.Equal(vibrations, Handheld.VibrateCount);
+            Assert.Empty(level.Results);
+            Assert.Equal(vibrations + 1, Handheld.VibrateCount); // the tap
 
-            LevelScene.Drag(level.Red, new Vector3(level.Red.Position.x + 2.5f, -LevelScene.TrackY));
+            LevelScene.Drag(red, new Vector3(red.Position.x + 2.5f, -LevelScene.TrackY));
             LevelScene.Tap(level.Blue);
             Assert.True(level.RunUntil(() => level.Results.Count > 0, 5));
             Assert.Equal(new[] { LevelResult.Crashed }, level.Results);
@@ -105,9 +116,9 @@ namespace Railways.Tests
         [InlineData(1000, 81)]
         public void TrainsSpeedUpInSteps(int passengers, int steps)
         {
-            LoadEndless(trainInterval: 1f);
+            LoadEndless(trainInterval: 2f);
             for (int i = 0; i < passengers; i++) EndlessModeLevelManager.Instance.PassengerBoarded();
-            Engine.Run(1.1f);
+            Engine.Run(2.1f);
             Assert.Equal(4, Speeds.Length);
             Assert.All(Speeds, s => Assert.Equal(3 + steps * Step, s, 4));
         }

@@ -223,7 +223,7 @@ namespace Railways.Tests
                     "stationPrefab", station,
                     "passengersOnStation", new Helper.RangeInt { Minimum = s.PassengersPerStation, Maximum = s.PassengersPerStation });
 
-                Add<TrainSpawner>(new GameObject("Trains"), "trains", new[]
+                Add<TrainSpawner>(new GameObject("Trains"), "vehicleMask", (LayerMask)(1 << VehicleLayer), "trains", new[]
                 {
                     new TrainSpawner.SpawnEntry { train = red, path = a, direction = Direction.Forward },
                     new TrainSpawner.SpawnEntry { train = blue, path = b, direction = s.BlueDirection, delay = s.BlueDelay },

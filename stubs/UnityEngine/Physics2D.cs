@@ -97,6 +97,9 @@ namespace UnityEngine
         public static Collider2D[] OverlapCircleAll(Vector2 point, float radius, int layerMask = DefaultRaycastLayers) =>
             Colliders(layerMask).Where(c => Distance(c, new[] { point }, radius) <= 0f).ToArray();
 
+        public static Collider2D OverlapCircle(Vector2 point, float radius, int layerMask = DefaultRaycastLayers) =>
+            OverlapCircleAll(point, radius, layerMask).FirstOrDefault();
+
         public static int OverlapCircleNonAlloc(Vector2 point, float radius, Collider2D[] results, int layerMask = DefaultRaycastLayers)
         {
             int n = 0;
