@@ -107,6 +107,8 @@ namespace Railways.Tests
             Engine.Run(10f);
 
             Assert.Equal(1, SceneManager.GetActiveScene().buildIndex);
+            Assert.True(check.RecievedResponse);
+            Assert.Equal(PlayPassLicenseCheck.Result.NotLicensed, check.Response);
             Assert.True(nbo.gameObject.activeSelf);
             Assert.False(policy.gameObject.activeSelf);
 

@@ -12,6 +12,7 @@ namespace Railways.Preloader
             nbo.gameObject.SetActive(true);
             policy.gameObject.SetActive(false);
             nbo.OnCompleted += NBOCompleted;
+            nbo.StartVerificationProcess();
             policy.OnClosed += PolicyCompleted;
         }
 
