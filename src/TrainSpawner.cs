@@ -42,13 +42,16 @@ namespace Railways
                 if (!OnInfinityMode)
                     yield break;
                 yield return new WaitForSeconds(infinityModeInterval);
-                yield return new WaitUntil(() => !Physics2D.OverlapCircle(entry.path.GetPathPoints().GetPointAtTime(entry.direction == Direction.Forward ? 0 : 1), spawnClearRadius, vehicleMask));
+                Vector3 start = entry.path.GetPathPoints().GetPointAtTime(StartTime(entry));
+                yield return new WaitUntil(() => !Physics2D.OverlapCircle(start, spawnClearRadius, vehicleMask));
             }
         }
 
+        static int StartTime(SpawnEntry entry) => entry.direction == Direction.Forward ? 0 : 1;
+
         void Spawn(SpawnEntry entry)
         {
-            int time = entry.direction == Direction.Forward ? 0 : 1;
+            int time = StartTime(entry);
             PathPoints points = entry.path.GetPathPoints();
             Vector3 direction = points.GetDirectionAtTime(time);
             Quaternion rotation = RotationHelper.LookTowards2D(entry.direction == Direction.Forward ? -direction : direction);
