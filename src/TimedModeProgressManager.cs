@@ -21,7 +21,7 @@ namespace Railways
 
         void AddPassenger()
         {
-            if (!enabled || (LevelManager.Instance && !LevelManager.Instance.LevelActive))
+            if (LevelManager.Instance && !LevelManager.Instance.LevelActive)
                 return;
 
             Score++;
