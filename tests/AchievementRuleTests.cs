@@ -65,14 +65,14 @@ namespace Railways.Tests
         [Theory]
         [InlineData(2, 3, 3, 1)]
         [InlineData(9, 3, 10, 3)]
-        [InlineData(6, 3, 7, 0)]
-        [InlineData(4, 2, 0, 0)]
-        [InlineData(4, 0, 0, 0)]
+        [InlineData(6, 3, 7, 2)]
+        [InlineData(4, 2, 0, 1)]
+        [InlineData(4, 0, 0, 1)]
         public void ThreeStarWinsInARowUnlockStreaksOtherResultsReset(int streak, int passengers, int newStreak, int unlocked)
         {
             Play(new Dictionary<string, int> { ["winStreak"] = streak }, passengers);
 
-            AssertUnlocked(new[] { null, Ids.WinStreak1, Ids.WinStreak2, Ids.WinStreak3 }.Skip(unlocked).Take(unlocked > 0 ? 1 : 0));
+            AssertUnlocked(new[] { Ids.WinStreak1, Ids.WinStreak2, Ids.WinStreak3 }.Take(unlocked));
             Assert.Equal(newStreak, PerfectWinStreakAchievementWatcher.ActiveInstance.CurrentWinStreak);
             Assert.Equal(newStreak, Saved()["winStreak"]);
         }

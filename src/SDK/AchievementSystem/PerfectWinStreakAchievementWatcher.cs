@@ -84,23 +84,17 @@ namespace Railways.SDK.AchievementSystem
 
         void CheckIfAnyAchievementUnlocked()
         {
-            switch (CurrentWinStreak)
+            if (CurrentWinStreak >= FirstWinStreak)
             {
-                case FirstWinStreak:
-                    {
-                        AchievementsManager.CompletedAchievement(CloudIDs.AchievementIDs.WinStreak1);
-                        break;
-                    }
-                case SecondWinStreak:
-                    {
-                        AchievementsManager.CompletedAchievement(CloudIDs.AchievementIDs.WinStreak2);
-                        break;
-                    }
-                case ThirdWinSteak:
-                    {
-                        AchievementsManager.CompletedAchievement(CloudIDs.AchievementIDs.WinStreak3);
-                        break;
-                    }
+                AchievementsManager.CompletedAchievement(CloudIDs.AchievementIDs.WinStreak1);
+            }
+            if (CurrentWinStreak >= SecondWinStreak)
+            {
+                AchievementsManager.CompletedAchievement(CloudIDs.AchievementIDs.WinStreak2);
+            }
+            if (CurrentWinStreak >= ThirdWinSteak)
+            {
+                AchievementsManager.CompletedAchievement(CloudIDs.AchievementIDs.WinStreak3);
             }
         }
 
