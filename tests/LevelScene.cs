@@ -120,6 +120,7 @@ namespace Railways.Tests
             go.AddComponent<VehicleInputHandler>();
             go.AddComponent<VehicleTapHandler>();
             go.AddComponent<VehiclePathConnectorHandler>();
+            go.AddComponent<VehicleExitEffectHandler>();
             go.AddComponent<TrainReachedStartPoint>();
             go.AddComponent<VehicleReachedEndPoint>();
             Add<VehiclePulseDrawer>(go, "pulsePrefab", pulse);

@@ -201,6 +201,8 @@ namespace Railways.Tests
             var level = LevelScene.Load(new LevelScene.Setup { PassengerTarget = 100, BlueDirection = Direction.Backward });
             Train red = level.Red, blue = level.Blue;
             Engine.Run(1f);
+            // blue runs backward: the incoming arrow plays at the right end point, where it enters
+            Assert.Equal(Animator.StringToHash("IncomingArrow"), level.TrackB.transform.Find("Right").GetComponent<Animator>().LastState);
             LevelScene.Drag(red, OnTrackB(red));
             Assert.True(level.RunUntil(() => level.Results.Count > 0, 5f));
             Assert.Equal(new[] { LevelResult.Crashed }, level.Results);

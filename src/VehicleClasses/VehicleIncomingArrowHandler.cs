@@ -65,7 +65,7 @@ namespace Railways.VehicleClasses
             deltaIndex = _currentPathIndex - vehicle.Follower.CurrentPathPointIndex;
 
             forwardTest = vehicle.MovementDirection == Direction.Forward && deltaIndex <= INCOMING_ARROWS_THRESHOLD;
-            backwardTest = vehicle.MovementDirection == Direction.Backward && deltaIndex >= INCOMING_ARROWS_THRESHOLD;
+            backwardTest = vehicle.MovementDirection == Direction.Backward && deltaIndex >= -INCOMING_ARROWS_THRESHOLD;
 
             if (forwardTest || backwardTest)
             {
