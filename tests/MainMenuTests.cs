@@ -253,6 +253,14 @@ namespace Railways.Tests
             Click(s.LanguageExit);
             Assert.Equal(0, s.LanguageGroup.alpha);
             Assert.True(s.Movement.Active);
+            // a double tap on Language, then exit: the second tap's delay leaves the hidden screen alone
+            s.LanguageButton.OnPointerClick();
+            Engine.Run(0.5f);
+            s.LanguageButton.OnPointerClick();
+            Engine.Run(0.6f);
+            Click(s.LanguageExit);
+            Assert.False(s.LanguageGroup.interactable || s.LanguageGroup.blocksRaycasts);
+            Assert.True(s.Movement.Active);
 
             Click(s.CreditsButton);
             Assert.True(s.CreditsMessage.activeSelf && s.CreditsGroup.interactable);

@@ -76,7 +76,7 @@ namespace Railways.UI.MainMenuSystem {
             if (group) {
                 group.blocksRaycasts = true;
                 group.alpha = 1;
-                1f.WaitFor(() => { ToggleInteractable(true); });
+                1f.WaitFor(() => { if (group.alpha > 0) ToggleInteractable(true); });
             }
 
             if (languageBox) {
