@@ -58,7 +58,7 @@ namespace Railways.PathClasses {
     }
 
     void Update() {
-      if(timer <= 1) {
+      if(timer < 1) {
         timer += Time.deltaTime / FadeDuration;
         var newColor = lineColor;
         newColor.a = Mathf.Lerp(lineColor.a, 0, timer);

@@ -137,7 +137,7 @@ namespace Railways.UI.MainMenuSystem
 
         private void SetEndlessScore()
         {
-            if (IsLevelUnlocked())
+            if (IsLevelUnlocked() && !item.IsTutorial)
             {
                 endlessScoreParent.Active = true;
                 endlessScoreText.text = EndlessModeLevelSave.GetScoreForLevel(item.Index).ToString();

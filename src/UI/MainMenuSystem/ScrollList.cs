@@ -125,7 +125,7 @@ namespace Railways.UI.MainMenuSystem
                 closestIndex = i;
             }
 
-            IsMoving = distance > 8.6f || dragging;
+            IsMoving = smallestDistance > 8.6f || dragging;
             return closestIndex;
         }
 
