@@ -1,4 +1,3 @@
-// READY: usable by other job tests
 using System;
 using System.Collections.Generic;
 using System.Linq;

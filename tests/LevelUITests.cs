@@ -17,7 +17,7 @@ using static Railways.Tests.LevelScene;
 
 namespace Railways.Tests
 {
-    // Issue 10: the level's UI (pause menu, level UI, quick restart, timer/progress displays, hint), run by clicks.
+    // The level's UI (pause menu, level UI, quick restart, timer/progress displays, hint), run by clicks.
     public class LevelUITests : GameTest
     {
         readonly AudioClip half = AudioClip.Create("half", 441000, 1, 44100, false), five = AudioClip.Create("five", 441000, 1, 44100, false);

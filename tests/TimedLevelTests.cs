@@ -13,7 +13,7 @@ using Red = Railways.GameColorType.ColorType;
 
 namespace Railways.Tests
 {
-    // Job 6/7: the timed level (build index 4) played through taps and drags on the trains.
+    // The timed level (build index 4) played through taps and drags on the trains.
     public class TimedLevelTests : GameTest
     {
         static LevelScene.Setup Endless() => new LevelScene.Setup { PassengerTarget = 100 };
