@@ -19,10 +19,10 @@ namespace Railways.UI.MainMenuSystem {
 
 		void FixedUpdate() {
 			if(ContentBox && ContentBox.childCount > 0) {
-				float Xvalue = (ContentBox.GetChild(0).position - List.Center.transform.position).magnitude * DistanceMultiply;
+				float targetY = (ContentBox.GetChild(0).position - List.Center.transform.position).magnitude * DistanceMultiply;
 
 				localPos = transform.localPosition;
-				localPos.y += (Xvalue - localPos.y) * (1.01f - SmoothnessFactor);
+				localPos.y += (targetY - localPos.y) * (1.01f - SmoothnessFactor);
 				transform.localPosition = localPos;
 			}
 		}
