@@ -13,13 +13,13 @@ namespace Railways.SDK.AchievementSystem
 
         private void MakeSureOnlyOnceInstanceIsActive()
         {
-            if (ActiveInstance != null && ActiveInstance != ((object)this as T))
+            if (ActiveInstance != null && ActiveInstance != (this as T))
             {
                 Destroy(gameObject);
             }
             else
             {
-                ActiveInstance = (object)this as T;
+                ActiveInstance = this as T;
                 transform.SetParent(null);
                 DontDestroyOnLoad(this);
             }
