@@ -40,12 +40,12 @@ namespace Railways.Extra
         }
         private int CountTotalProbabilty()
         {
-            int produce = 0;
+            int total = 0;
             foreach (SpawnData data in Data)
             {
-                produce += data.Probabilty;
+                total += data.Probabilty;
             }
-            return produce;
+            return total;
         }
     }
 }
