@@ -30,9 +30,9 @@ namespace Railways.Effects.VehicleEffects
             line.startColor = color;
         }
 
-        public void SetSpeed(float speed)
+        public void SetSpeed(float multiplier)
         {
-            speedMultiplier = speed;
+            speedMultiplier = multiplier;
         }
 
         public void DrawFadingLine(PerformantList<Vector3> points)
