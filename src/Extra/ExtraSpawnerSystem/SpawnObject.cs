@@ -112,8 +112,8 @@ namespace Railways.Extra.ExtraSpawnerSystem
 
         private Quaternion GetStartingRotation()
         {
-            int index = direction == Direction.Forward ? 0 : 1;
-            Vector3 lookDirection = path.GetPathPoints().GetDirectionAtTime(index);
+            int startTime = direction == Direction.Forward ? 0 : 1;
+            Vector3 lookDirection = path.GetPathPoints().GetDirectionAtTime(startTime);
             lookDirection *= this.direction == Direction.Forward ? -1 : 1;
             return RotationHelper.LookTowards2D(lookDirection);
         }
