@@ -37,7 +37,7 @@ namespace Railways.Effects.VehicleEffects
 
             pulseInstance = SpawnManager.Spawn(PulsePrefab, loopStartPosition);
             pulseInstance.SetColor(drawer.GetColor().MyColor);
-            SetIncomingArrowEventForLoopPulse(path);
+            SetCorrectEffectForLoopPulse(path);
             pulseInstance.SetSpeed(1.5f);
             UpdatePointsArray();
             pulseInstance.DrawFadingLine(points);
@@ -65,7 +65,7 @@ namespace Railways.Effects.VehicleEffects
             forwardPulse.OnPulseFinished += () => updateLoopPulse = true;
         }
 
-        void SetIncomingArrowEventForLoopPulse(Path path)
+        void SetCorrectEffectForLoopPulse(Path path)
         {
             EndPointAnimatorHandler handler = path.GetComponent<EndPointAnimatorHandler>();
             if (handler)
