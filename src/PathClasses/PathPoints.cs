@@ -163,8 +163,7 @@ namespace Railways.PathClasses {
     }
 
     int TimeToIndex(float time) {
-      var index = Mathf.CeilToInt(ClampTime(time) * (points.Count - 1));
-      return index;
+      return Mathf.CeilToInt(ClampTime(time) * (points.Count - 1));
     }
 
     float ClampTime(float time) => Mathf.Clamp01(time);
