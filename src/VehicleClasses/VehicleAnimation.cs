@@ -23,7 +23,7 @@ namespace Railways.VehicleClasses {
         }
         
         public void StopPlayback () {
-            (GetAnimator()).enabled = false;    
+            GetAnimator().enabled = false;    
         }
     }
 }

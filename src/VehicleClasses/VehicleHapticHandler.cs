@@ -12,7 +12,7 @@ namespace Railways.VehicleClasses
 
         void Start()
         {
-            Helper.CoroutinedFunctions.WaitFor(0.1f, new Action(AddEvents));
+            Helper.CoroutinedFunctions.WaitFor(0.1f, AddEvents);
         }
 
         protected virtual void AddEvents()
