@@ -14,7 +14,7 @@ namespace Railways.VehicleClasses
 
         private bool active;
         
-        private int _currentPathIndex;
+        private int startIndex;
 
         private bool forwardTest;
         private bool backwardTest;
@@ -41,11 +41,11 @@ namespace Railways.VehicleClasses
             PathEndPoints pathEnd = vehicle.CurrentPath.GetComponent<PathEndPoints>();
             if (pathEnd)
             {
-                _currentPathIndex = vehicle.MovementDirection == Direction.Forward ? pathEnd.LeftIndex : pathEnd.RightIndex;
+                startIndex = vehicle.MovementDirection == Direction.Forward ? pathEnd.LeftIndex : pathEnd.RightIndex;
             }
             else
             {
-                _currentPathIndex = 0;
+                startIndex = 0;
             }
         }
 
@@ -62,7 +62,7 @@ namespace Railways.VehicleClasses
             if (!active)
                 return;
 
-            deltaIndex = _currentPathIndex - vehicle.Follower.CurrentPathPointIndex;
+            deltaIndex = startIndex - vehicle.Follower.CurrentPathPointIndex;
 
             forwardTest = vehicle.MovementDirection == Direction.Forward && deltaIndex <= INCOMING_ARROWS_THRESHOLD;
             backwardTest = vehicle.MovementDirection == Direction.Backward && deltaIndex >= -INCOMING_ARROWS_THRESHOLD;

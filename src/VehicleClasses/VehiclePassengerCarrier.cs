@@ -71,8 +71,8 @@ namespace Railways.VehicleClasses
 
         protected void SearchForPassengers()
         {
-            var hitReadAll = Physics2D.OverlapCircleAll(transform.position, SearchRadius, PassengerMask);
-            foreach (var c in hitReadAll)
+            var colliders = Physics2D.OverlapCircleAll(transform.position, SearchRadius, PassengerMask);
+            foreach (var c in colliders)
             {
                 Passenger p = c.GetComponent<Passenger>();
                 if (p)

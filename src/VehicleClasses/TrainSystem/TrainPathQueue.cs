@@ -51,18 +51,18 @@ namespace Railways.VehicleClasses.TrainSystem
 
         private void SwitchPathCompletedEvent(VehiclePathQueue newCarriage) 
         {
-            VehiclePathQueue temp = carriageList.Count == 0 ? this : LastCarriage;
-            newCarriage.OnPathCompleted = temp.OnPathCompleted;
-            temp.OnPathCompleted = null;
+            VehiclePathQueue lastQueue = carriageList.Count == 0 ? this : LastCarriage;
+            newCarriage.OnPathCompleted = lastQueue.OnPathCompleted;
+            lastQueue.OnPathCompleted = null;
         }
 
         protected override void ChangePath()
         {
             if (queue.Count > 0) 
             {
-                foreach (TrainCarriagePathQueue toTrain in carriageList) 
+                foreach (TrainCarriagePathQueue carriageQueue in carriageList) 
                 {
-                    toTrain.Add(queue.Peek(), follower.CurrentPathPointIndex);
+                    carriageQueue.Add(queue.Peek(), follower.CurrentPathPointIndex);
                 }
             }
             base.ChangePath();
