@@ -6,7 +6,7 @@ namespace Railways.VehicleClasses
 {
     public class VehicleReachedEndPoint : MonoBehaviour 
     {
-        private static readonly float MinSqrDistance = 0.040000003f;
+        private static readonly float MinSqrDistance = 0.2f * 0.2f;
 
         public Action OnReachedEndPoint { get; set; }
 

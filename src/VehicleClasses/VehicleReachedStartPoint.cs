@@ -6,7 +6,7 @@ namespace Railways.VehicleClasses
 {
     public class VehicleReachedStartPoint : MonoBehaviour 
     {
-        private static readonly float MinSqrDistance = 0.040000003f;
+        private static readonly float MinSqrDistance = 0.2f * 0.2f;
 
         public Action OnReachedStartPoint { get; set; }
 
