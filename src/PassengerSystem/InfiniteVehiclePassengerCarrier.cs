@@ -18,7 +18,7 @@ namespace Railways.PassengerSystem
 
         public override void Deactivate()
         {
-            if (AllowPassenger == false || Helper.Singleton<LevelManager>.Instance.LevelActive == false)
+            if (AllowPassenger == false || LevelManager.Instance.LevelActive == false)
             {
                 base.Deactivate();
             }
@@ -31,7 +31,7 @@ namespace Railways.PassengerSystem
 
         public override void PassengerBoaredOnVehicle(Passenger passenger)
         {
-            Helper.Singleton<EndlessModeLevelManager>.Instance.PassengerBoarded();
+            EndlessModeLevelManager.Instance.PassengerBoarded();
             OnPassengerBoarded?.Invoke(passenger);
         }
 

@@ -8,9 +8,9 @@ namespace Railways.SDK
     {
         private void Start()
         {
-            if (Helper.Singleton<LevelManager>.Instance)
+            if (LevelManager.Instance)
             {
-                Helper.Singleton<LevelManager>.Instance.OnLevelOver += LevelOver;
+                LevelManager.Instance.OnLevelOver += LevelOver;
                 LevelStarted();
             }
         }
@@ -62,8 +62,8 @@ namespace Railways.SDK
 
         private void LevelSuccessfullyCompleted()
         {
-            Analytics.LevelCompleted(CurrentLevelNumber, Helper.Singleton<TimedModeProgressManager>.Instance.StarCount,
-                    Helper.Singleton<TimedModeLevelTimer>.Instance.CurrentTime, CurrentLevelTryCount);
+            Analytics.LevelCompleted(CurrentLevelNumber, TimedModeProgressManager.Instance.StarCount,
+                    TimedModeLevelTimer.Instance.CurrentTime, CurrentLevelTryCount);
         }
 
         private void LevelFailed(LevelResult result)

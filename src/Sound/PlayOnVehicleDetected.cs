@@ -18,7 +18,7 @@ namespace Railways.Sound
 
         private void VehicleDetected(VehicleDetection v)
         {
-            if (Singleton<LevelManager>.Instance.LevelActive)
+            if (LevelManager.Instance.LevelActive)
             {
                 Play();
             }

@@ -22,11 +22,11 @@ namespace Railways.UI
 
         private void Start()
         {
-            if (progressBar && Singleton<TimedModeProgressManager>.Instance)
+            if (progressBar && TimedModeProgressManager.Instance)
             {
                 progressBar.fillAmount = 0;
 
-                progressManager = Singleton<TimedModeProgressManager>.Instance;
+                progressManager = TimedModeProgressManager.Instance;
                 progressManager.OnProgressChanged += Flash;
             }
             else

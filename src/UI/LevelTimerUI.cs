@@ -12,7 +12,7 @@ namespace Railways.UI
         void Start()
         {
             timer = GetComponent<Image>();
-            levelTimer = Singleton<TimedModeLevelTimer>.Instance;
+            levelTimer = TimedModeLevelTimer.Instance;
             ShowError.ShowInstanceNotFoundError(levelTimer, this);
         }
 

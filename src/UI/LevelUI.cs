@@ -14,7 +14,7 @@ namespace Railways.UI
 
         void Start()
         {
-            var lm = Singleton<LevelManager>.Instance;
+            var lm = LevelManager.Instance;
             lm.OnLevelOver += OnLevelOver;
 
             SetLevelNumber();

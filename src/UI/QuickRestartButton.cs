@@ -22,7 +22,7 @@ namespace Railways.UI
 
             button.onClick.AddListener(QuickLevelTransition.ReloadCurrentScene);
 
-            if (Helper.Singleton<LevelManager>.Instance)
+            if (LevelManager.Instance)
             {
                 LevelManager manager = LevelManager.Instance;
                 manager.OnLevelOver += (r) =>

@@ -22,8 +22,8 @@ namespace Railways.VehicleClasses
         {
             vehicle.OnVehicleDead += () => VehicleCrashed = true;
 
-            if (Helper.Singleton<LevelManager>.Instance)
-                Helper.Singleton<LevelManager>.Instance.OnLevelOver += (LevelResult r) => Active = true;
+            if (LevelManager.Instance)
+                LevelManager.Instance.OnLevelOver += (LevelResult r) => Active = true;
         }
     }
 }

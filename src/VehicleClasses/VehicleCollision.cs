@@ -10,8 +10,8 @@ namespace Railways.VehicleClasses
 
         protected virtual void Start()
         {
-            if (Helper.Singleton<LevelManager>.Instance)
-                Helper.Singleton<LevelManager>.Instance.OnLevelOver += (LevelResult r) => DisableCollisions();
+            if (LevelManager.Instance)
+                LevelManager.Instance.OnLevelOver += (LevelResult r) => DisableCollisions();
 
             vehicle = GetComponent<Vehicle>();
             movement = GetComponent<VehicleMovement>();

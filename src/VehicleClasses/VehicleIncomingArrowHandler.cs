@@ -76,8 +76,8 @@ namespace Railways.VehicleClasses
 
         private void PlayIncomingArrow()
         {
-            if (Helper.Singleton<LevelManager>.Instance
-                && !Helper.Singleton<LevelManager>.Instance.LevelActive)
+            if (LevelManager.Instance
+                && !LevelManager.Instance.LevelActive)
             {
                 return;
             }

@@ -26,9 +26,9 @@ namespace Railways.VehicleClasses
 
         void Start()
         {
-            if (Helper.Singleton<LevelManager>.Instance)
+            if (LevelManager.Instance)
             {
-                Helper.Singleton<LevelManager>.Instance.OnLevelOver += (LevelResult r) => TurnInactive();
+                LevelManager.Instance.OnLevelOver += (LevelResult r) => TurnInactive();
             }
         }
 

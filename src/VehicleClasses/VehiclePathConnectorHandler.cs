@@ -28,9 +28,9 @@ namespace Railways.VehicleClasses
             VehicleInputHandler inputHandler = GetComponent<VehicleInputHandler>();
             VehicleReachedEndPoint reachedEndPoint = GetComponent<VehicleReachedEndPoint>();
 
-            if (Helper.Singleton<LevelManager>.Instance) 
+            if (LevelManager.Instance) 
             {
-                Helper.Singleton<LevelManager>.Instance.OnLevelOver += (LevelResult r) => { DisablePathCreation(); };
+                LevelManager.Instance.OnLevelOver += (LevelResult r) => { DisablePathCreation(); };
             }
 
             if (inputHandler) 

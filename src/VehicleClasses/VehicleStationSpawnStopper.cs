@@ -28,9 +28,9 @@ namespace Railways.VehicleClasses
 
         protected void BlockStationSpawn() 
         {
-            if (Helper.Singleton<StationSpawner>.Instance) 
+            if (StationSpawner.Instance) 
             {
-                Helper.Singleton<StationSpawner>.Instance.BlockStationSpawn(colorType);
+                StationSpawner.Instance.BlockStationSpawn(colorType);
             }
         }
     }

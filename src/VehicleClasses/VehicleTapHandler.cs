@@ -24,9 +24,9 @@ namespace Railways.VehicleClasses
                 inputHandler.OnTap += OnTap;
             }
 
-            if (Helper.Singleton<LevelManager>.Instance) 
+            if (LevelManager.Instance) 
             {
-                Helper.Singleton<LevelManager>.Instance.OnLevelOver += (LevelResult r) => { enabled = false; };
+                LevelManager.Instance.OnLevelOver += (LevelResult r) => { enabled = false; };
             }
         }
 

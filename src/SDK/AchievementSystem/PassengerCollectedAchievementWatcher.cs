@@ -41,13 +41,13 @@ namespace Railways.SDK.AchievementSystem
 
         private void LevelOver(LevelResult result)
         {
-            if (Helper.Singleton<TimedModeProgressManager>.Instance)
+            if (TimedModeProgressManager.Instance)
             {
-                TotalPassengerCollected += Helper.Singleton<TimedModeProgressManager>.Instance.Score;
+                TotalPassengerCollected += TimedModeProgressManager.Instance.Score;
             }
-            else if (Helper.Singleton<EndlessModeLevelManager>.Instance)
+            else if (EndlessModeLevelManager.Instance)
             {
-                TotalPassengerCollected += Helper.Singleton<EndlessModeLevelManager>.Instance.Score;
+                TotalPassengerCollected += EndlessModeLevelManager.Instance.Score;
             }
             Save();
             CheckIfAnyAchievementUnlocked();

@@ -56,9 +56,9 @@ namespace Railways.SDK.AchievementSystem
 
         void TestIfWinStreak()
         {
-            if (Helper.Singleton<TimedModeProgressManager>.Instance)
+            if (TimedModeProgressManager.Instance)
             {
-                if (Helper.Singleton<TimedModeProgressManager>.Instance.StarCount == 3)
+                if (TimedModeProgressManager.Instance.StarCount == 3)
                 {
                     IncrementWinStreak();
                 }

@@ -41,7 +41,7 @@ namespace Railways.SDK.AchievementSystem
 
         private void LevelOver(LevelResult result)
         {
-            if (result == LevelResult.Crashed || Helper.Singleton<EndlessModeLevelManager>.Instance != null)
+            if (result == LevelResult.Crashed || EndlessModeLevelManager.Instance != null)
             {
                 TrainCrashed();
             }

@@ -10,7 +10,7 @@ namespace Railways.UI.Ingame {
         [SerializeField] private GameObject bestScoreParent;
 
         private void Start () {
-            var levelManager = Helper.Singleton<EndlessModeLevelManager>.Instance;
+            var levelManager = EndlessModeLevelManager.Instance;
             levelManager.OnPassengerCountIncreased += UpdateCurrentScore;
             
             GamePauseManager.OnGamePaused += OnGamePaused;

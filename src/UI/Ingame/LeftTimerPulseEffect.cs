@@ -10,7 +10,7 @@ namespace Railways.UI.Ingame {
         private TimedModeLevelTimer timer;
 
         private void Start () {
-            timer = Singleton<TimedModeLevelTimer>.Instance;
+            timer = TimedModeLevelTimer.Instance;
 
             if (timer) {
                 timer.OnHalfTimeRemaining += OnHalfTime;

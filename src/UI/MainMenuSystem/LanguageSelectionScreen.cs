@@ -104,8 +104,8 @@ namespace Railways.UI.MainMenuSystem {
         private void ToggleInteractable (bool value) {
             group.interactable = value;
             group.blocksRaycasts = value;
-            if (Singleton<CameraMovement>.Instance) {
-                Singleton<CameraMovement>.Instance.Active = !value;
+            if (CameraMovement.Instance) {
+                CameraMovement.Instance.Active = !value;
             }
         }
 

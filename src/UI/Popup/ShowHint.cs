@@ -24,9 +24,9 @@ namespace Railways.UI.Popup {
 			if(DisplayHint) {
 				DisplayHint = false;
 
-				if(Helper.Singleton<LevelTransition>.Instance.LevelTransitionActive) {
-					Helper.Singleton<LevelTransition>.Instance.OnTransitionEnded += Show;
-					Helper.Singleton<LevelTransition>.Instance.OnTransitionEnded += RemoveLevelTransitionEvent;
+				if(LevelTransition.Instance.LevelTransitionActive) {
+					LevelTransition.Instance.OnTransitionEnded += Show;
+					LevelTransition.Instance.OnTransitionEnded += RemoveLevelTransitionEvent;
 				} else Helper.CoroutinedFunctions.WaitFor(initialWait, Show);
 			} else {
 				gameObject.SetActive(false);
@@ -34,7 +34,7 @@ namespace Railways.UI.Popup {
 		}
 
 		void RemoveLevelTransitionEvent() {
-			Helper.Singleton<LevelTransition>.Instance.OnTransitionEnded -= Show;
+			LevelTransition.Instance.OnTransitionEnded -= Show;
 		}
 
 		public override void Show() {

@@ -82,7 +82,7 @@ namespace Railways.VehicleClasses.TrainSystem
 
         protected void LoopBackToStart() 
         {
-            if (Helper.Singleton<LevelManager>.Instance && !Helper.Singleton<LevelManager>.Instance.LevelActive) 
+            if (LevelManager.Instance && !LevelManager.Instance.LevelActive) 
             {
                 return;
             }

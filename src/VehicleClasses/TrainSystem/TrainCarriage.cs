@@ -34,9 +34,9 @@ namespace Railways.VehicleClasses.TrainSystem
 
         public void Start()
         {
-            if (Helper.Singleton<LevelManager>.Instance) 
+            if (LevelManager.Instance) 
             {
-                Helper.Singleton<LevelManager>.Instance.OnLevelOver += (LevelResult r) => { StopPassengerEntry(); };
+                LevelManager.Instance.OnLevelOver += (LevelResult r) => { StopPassengerEntry(); };
             }
         }
 
