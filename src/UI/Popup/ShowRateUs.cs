@@ -18,7 +18,7 @@ namespace Railways.UI.Popup {
 
 		public override void Init() {
 			if(!SaveManager.LoadLocal<bool>(SV_DONT_SHOW_AGAIN, false)) {
-				AddDontSaveAgainEvent();
+				AddDontShowAgainEvent();
 				AddRateUsEvent();
 				AddFirebaseEvent();
 			}
@@ -29,7 +29,7 @@ namespace Railways.UI.Popup {
 			} else Hide();
 		}
 
-		void AddDontSaveAgainEvent() {
+		void AddDontShowAgainEvent() {
 			rateusScreen.OnClickRateUs += () => {
 				SaveManager.SaveLocal(SV_DONT_SHOW_AGAIN, true);
 			};
