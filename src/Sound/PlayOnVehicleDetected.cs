@@ -1,6 +1,5 @@
 using Railways.VehicleClasses;
 using UnityEngine;
-using Helper;
 
 namespace Railways.Sound
 {

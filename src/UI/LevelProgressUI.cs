@@ -1,5 +1,4 @@
 using DG.Tweening;
-using Helper;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Railways.PathClasses;
-using System;
 
 namespace Railways.VehicleClasses
 {
